@@ -1,0 +1,1767 @@
+using System;
+using BraroTec.Ppk.CommonImaging;
+using static BraroTec.PpkCpp.CpuProcessing.Module1;
+
+namespace BraroTec.PpkCpp.CpuProcessing
+{
+   public partial class CBasic
+   {
+      /// <summary>
+      /// Inverts src into dst, choosing the handler by var.type. Types without a case return
+      /// without writing dst and without reporting an error.
+      /// </summary>
+      public static unsafe void Invert(IntPtr src, IntPtr dst, ProcessDescriptor var)
+      {
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               aeq((Byte*)src, (Byte*)dst, var);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               aer((UInt16*)src, (UInt16*)dst, var);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               aes((Single*)src, (Single*)dst, var);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            // COMPLEX64 is routed to the Single handler, the same one used for FLOAT32.
+            case VariableType.COMPLEX64:
+
+               aes((Single*)src, (Single*)dst, var);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            // RGB24 has no handler, while BGR24 does. An RGB24 image is returned unchanged.
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+               aeq((Byte*)src, (Byte*)dst, var);
+               break;
+
+            case VariableType.RGBA32:
+               aer((UInt16*)src, (UInt16*)dst, var);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+               aeq((Byte*)src, (Byte*)dst, var);
+               break;
+
+            case VariableType.ARGB32:
+               aer((UInt16*)src, (UInt16*)dst, var);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+      public static void GaussBlur(IntPtr src, IntPtr dst, ProcessDescriptor var, Single sigma)
+      {
+         // Passing IntPtr.Zero as tmp makes Gauss allocate and release its own scratch buffer on
+         // every call. Callers that blur repeatedly can call Gauss with a reusable tmp instead.
+         Gauss(src, dst, IntPtr.Zero, sigma, 0, var);
+      }
+
+      /// <summary>
+      /// Dispatches a Gaussian blur on the pixel type, using a Single scratch buffer of width *
+      /// height elements. tmp may be IntPtr.Zero, in which case the buffer is allocated and freed
+      /// here. Pixel types without a handler leave dst untouched, and no error is raised.
+      /// </summary>
+      public static unsafe void Gauss(IntPtr src, IntPtr dst, IntPtr tmp, Single sigma, int order, ProcessDescriptor var)
+      {
+         Single* pTmp;
+         if (tmp == IntPtr.Zero)
+         {
+            // The element count is width times height, and the temporary buffer holds one Single
+            // (4 bytes) per element. For a 1024 x 768 image that is 786432 elements, or 3145728
+            // bytes.
+            ulong size_in_bytes = (ulong)(var.height * var.width);
+            ulong total_bytes;
+            // If the byte count would overflow, it is clamped to ulong.MaxValue instead of
+            // wrapping to a small value. A wrapped value would give an undersized buffer that the
+            // handlers would then overrun.
+            if (size_in_bytes <= ulong.MaxValue / 4)
+            {
+               total_bytes = size_in_bytes * 4;
+            }
+            else
+            {
+               total_bytes =  ulong.MaxValue;
+            }
+            // This buffer is owned by this call and is released at the end. A buffer passed in
+            // through tmp stays owned by the caller.
+            pTmp = (float*)apm(total_bytes);
+
+         }
+         else
+         {
+            // A caller-supplied tmp must hold at least width * height Singles, because it stands
+            // in for the buffer allocated above.
+            pTmp = (Single*)tmp;
+         }
+
+               // Types that have no case here still go through the allocation and release above,
+               // but nothing is written to dst.
+               switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               apu((Byte*)src, (Byte*)dst, pTmp, sigma, var);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               apv((UInt16*)src, (UInt16*)dst, pTmp, sigma, var);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               apw((Single*)src, (Single*)dst, pTmp, sigma, var);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            // COMPLEX64 goes through the Single handler, the same one used for FLOAT32.
+            case VariableType.COMPLEX64:
+
+               apw((Single*)src, (Single*)dst, pTmp, sigma, var);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            // RGB24 has no handler, while BGR24 does. An RGB24 image is returned unchanged.
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               apu((Byte*)src, (Byte*)dst, pTmp, sigma, var);
+               break;
+
+            case VariableType.RGBA32:
+
+               apv((UInt16*)src, (UInt16*)dst, pTmp, sigma, var);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               apu((Byte*)src, (Byte*)dst, pTmp, sigma, var);
+               break;
+
+            case VariableType.ARGB32:
+
+               apv((UInt16*)src, (UInt16*)dst, pTmp, sigma, var);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+
+         // Only the buffer this method allocated is released. Releasing a caller's tmp here would
+         // free memory the caller still uses.
+         if (tmp == IntPtr.Zero)
+         {
+            delete(pTmp);
+         }
+      }
+
+
+      /// <summary>
+      /// Unsharp masking is done in two passes: a Gaussian blur into dst, then a per-type step that
+      /// combines src, dst, sigma and strength. dst must be a separate buffer from src, or the blur
+      /// would overwrite the input the second pass reads.
+      /// </summary>
+      public static unsafe void UnsharpMask(IntPtr src, IntPtr dst, IntPtr tmp, float sigma, float strength, ProcessDescriptor var)
+      {
+         // The blur must run first, because it writes the blurred image into dst. The sharpening
+         // handlers below then read src together with that blurred dst.
+         Gauss(src, dst, tmp, sigma, 0, var);
+
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               adr((Byte*)src, (Byte*)dst, sigma, strength, var);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               ads((UInt16*)src, (UInt16*)dst, sigma, strength, var);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               adt((Single*)src, (Single*)dst, sigma, strength, var);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            // COMPLEX64 uses the Single sharpening handler, the same one used for FLOAT32.
+            case VariableType.COMPLEX64:
+
+               adt((Single*)src, (Single*)dst, sigma, strength, var);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               adr((Byte*)src, (Byte*)dst, sigma, strength, var);
+               break;
+
+            case VariableType.RGBA32:
+
+               ads((UInt16*)src, (UInt16*)dst, sigma, strength, var);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               adr((Byte*)src, (Byte*)dst, sigma, strength, var);
+               break;
+
+            case VariableType.ARGB32:
+
+               ads((UInt16*)src, (UInt16*)dst, sigma, strength, var);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+
+      /// <summary>
+      /// Computes a gradient of src into dst, choosing the handler by var.type. Types without a
+      /// case leave dst unchanged.
+      /// </summary>
+      public static unsafe void Gradient(IntPtr src, IntPtr dst, ProcessDescriptor var)
+      {
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               apx((Byte*)src, (Byte*)dst, var);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               apy((UInt16*)src, (UInt16*)dst, var);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               apz((Single*)src, (Single*)dst, var);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            case VariableType.COMPLEX64:
+
+               apz((Single*)src, (Single*)dst, var);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               apx((Byte*)src, (Byte*)dst, var);
+               break;
+
+            case VariableType.RGBA32:
+
+               apy((UInt16*)src, (UInt16*)dst, var);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               apx((Byte*)src, (Byte*)dst, var);
+               break;
+
+            case VariableType.ARGB32:
+
+               apy((UInt16*)src, (UInt16*)dst, var);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+      /// <summary>
+      /// Prepares dst from src for a change of scale. One handler family takes dstScale and another
+      /// takes srcScale, and only one family runs per call.
+      /// </summary>
+      public static unsafe void InitializeScaledImage(IntPtr src, IntPtr dst, ProcessDescriptor var,
+                                                      int srcScale, int dstScale)
+      { 
+         // dstScale is checked before srcScale, so when both are above 1 only the dstScale
+         // handlers run. When both are 1 or less, nothing is done and dst is left as it was.
+         if(dstScale > 1)
+         {
+            switch (var.type)
+            {
+               case VariableType.BYTE:
+
+                  agg((Byte*)src, (Byte*)dst, var, dstScale);
+                  break;
+
+
+               case VariableType.CHAR:
+                  break;
+
+
+               case VariableType.UINT16:
+
+                  agh((UInt16*)src, (UInt16*)dst, var, dstScale);
+                  break;
+
+
+               case VariableType.INT16:
+                  break;
+
+
+               case VariableType.UINT32:
+                  break;
+
+
+               case VariableType.INT32:
+                  break;
+
+
+               case VariableType.FLOAT32:
+
+                  agi((Single*)src, (Single*)dst, var, dstScale);
+                  break;
+
+
+               case VariableType.FLOAT64:
+                  break;
+
+
+               case VariableType.COMPLEX64:
+
+                  agi((Single*)src, (Single*)dst, var, dstScale);
+                  break;
+
+
+               case VariableType.COMPLEX128:
+                  break;
+
+
+               case VariableType.BIT:
+                  break;
+
+
+               case VariableType.RGB24:
+                  break;
+
+
+               case VariableType.RGB48:
+
+                  agg((Byte*)src, (Byte*)dst, var, dstScale);
+                  break;
+
+
+               case VariableType.RGBA32:
+
+                  agh((UInt16*)src, (UInt16*)dst, var, dstScale);
+                  break;
+
+
+               case VariableType.RGBA64:
+                  break;
+
+
+               case VariableType.BGR24:
+
+                  agg((Byte*)src, (Byte*)dst, var, dstScale);
+                  break;
+
+
+               case VariableType.ARGB32:
+
+                  agh((UInt16*)src, (UInt16*)dst, var, dstScale);
+                  break;
+
+
+               case VariableType.ARGB64:
+                  break;
+            }
+         }
+         else if(srcScale > 1)
+         {
+            switch (var.type)
+            {
+               case VariableType.BYTE:
+
+                  agj((Byte*)src, (Byte*)dst, var, srcScale);
+                  break;
+
+
+               case VariableType.CHAR:
+                  break;
+
+
+               case VariableType.UINT16:
+
+                  agk((UInt16*)src, (UInt16*)dst, var, srcScale);
+                  break;
+
+
+               case VariableType.INT16:
+                  break;
+
+
+               case VariableType.UINT32:
+                  break;
+
+
+               case VariableType.INT32:
+                  break;
+
+
+               case VariableType.FLOAT32:
+
+                  agl((Single*)src, (Single*)dst, var, srcScale);
+                  break;
+
+
+               case VariableType.FLOAT64:
+                  break;
+
+
+               case VariableType.COMPLEX64:
+
+                  agl((Single*)src, (Single*)dst, var, srcScale);
+                  break;
+
+
+               case VariableType.COMPLEX128:
+                  break;
+
+
+               case VariableType.BIT:
+                  break;
+
+
+               case VariableType.RGB24:
+                  break;
+
+
+               case VariableType.RGB48:
+
+                  agj((Byte*)src, (Byte*)dst, var, srcScale);
+                  break;
+
+
+               case VariableType.RGBA32:
+
+                  agk((UInt16*)src, (UInt16*)dst, var, srcScale);
+                  break;
+
+
+               case VariableType.RGBA64:
+                  break;
+
+
+               case VariableType.BGR24:
+
+                  agj((Byte*)src, (Byte*)dst, var, srcScale);
+                  break;
+
+
+               case VariableType.ARGB32:
+
+                  agk((UInt16*)src, (UInt16*)dst, var, srcScale);
+                  break;
+
+
+               case VariableType.ARGB64:
+                  break;
+            }
+         }
+
+      }
+
+      /// <summary>
+      /// Interpolates in place: src is passed as both the input and the output pointer. The buffer
+      /// must already be laid out at the target scale, for example by InitializeScaledImage.
+      /// </summary>
+      public static unsafe void InterpolateBilinear(IntPtr src, ProcessDescriptor var, int scale)
+      {
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               // The same pointer is given twice, so the handler reads and writes one buffer.
+               agm((Byte*)src, (Byte*)src, var, scale);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               agn((UInt16*)src, (UInt16*)src, var, scale);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               ago((Single*)src, (Single*)src, var, scale);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            case VariableType.COMPLEX64:
+
+               ago((Single*)src, (Single*)src, var, scale);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               agm((Byte*)src, (Byte*)src, var, scale);
+               break;
+
+            case VariableType.RGBA32:
+
+               agn((UInt16*)src, (UInt16*)src, var, scale);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               agm((Byte*)src, (Byte*)src, var, scale);
+               break;
+
+            case VariableType.ARGB32:
+
+               agn((UInt16*)src, (UInt16*)src, var, scale);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+      // This procedure interpolates the image using the bicubic method
+      // (not the same as using separable cubic splines)
+      // The image should be scaled before upsampling with the
+      // InitializeScaledImage() function.
+      public static unsafe void InterpolateBicubic(IntPtr src, ProcessDescriptor var, int scale)
+      {
+         // The bicubic handlers share src for both input and output, so the caller's image is
+         // overwritten.
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               // The same pointer is given twice, so the handler reads and writes one buffer.
+               agp((Byte*)src, (Byte*)src, var, scale);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               agq((UInt16*)src, (UInt16*)src, var, scale);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               agr((Single*)src, (Single*)src, var, scale);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            case VariableType.COMPLEX64:
+
+               agr((Single*)src, (Single*)src, var, scale);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               agp((Byte*)src, (Byte*)src, var, scale);
+               break;
+
+            case VariableType.RGBA32:
+
+               agq((UInt16*)src, (UInt16*)src, var, scale);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               agp((Byte*)src, (Byte*)src, var, scale);
+               break;
+
+            case VariableType.ARGB32:
+
+               agq((UInt16*)src, (UInt16*)src, var, scale);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+      /// <summary>
+      /// Curvature-based interpolation, done in place on src like the bilinear and bicubic
+      /// versions. The buffer must already be prepared at the given scale.
+      /// </summary>
+      public static unsafe void InterpolateIcbi(IntPtr src, ProcessDescriptor var, int scale)
+      {
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               // The same pointer is given twice, so the handler reads and writes one buffer.
+               ags((Byte*)src, (Byte*)src, var, scale);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               agt((UInt16*)src, (UInt16*)src, var, scale);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               agu((Single*)src, (Single*)src, var, scale);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            case VariableType.COMPLEX64:
+
+               agu((Single*)src, (Single*)src, var, scale);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               ags((Byte*)src, (Byte*)src, var, scale);
+               break;
+
+            case VariableType.RGBA32:
+
+               agt((UInt16*)src, (UInt16*)src, var, scale);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               ags((Byte*)src, (Byte*)src, var, scale);
+               break;
+
+            case VariableType.ARGB32:
+
+               agt((UInt16*)src, (UInt16*)src, var, scale);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+
+      /// <summary>
+      /// Adds src2 to src1 into dst, using the handler for var.type. Both sources and dst must
+      /// share the layout that var describes.
+      /// </summary>
+      public static unsafe void Add(IntPtr src1, IntPtr src2, IntPtr dst, ProcessDescriptor var)
+      {
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               aet((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               aeu((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+               aev((Single*)src1, (Single*)src2, (Single*)dst, var);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            case VariableType.COMPLEX64:
+               aev((Single*)src1, (Single*)src2, (Single*)dst, var);
+               break;
+
+            case VariableType.COMPLEX128:
+
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               aet((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               break;
+
+            case VariableType.RGBA32:
+
+               aeu((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               aet((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               break;
+
+            case VariableType.ARGB32:
+
+               aeu((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+
+      /// <summary>
+      /// Subtracts src2 from src1 into dst. The operand order matters: src1 is the minuend.
+      /// </summary>
+      public static unsafe void Substract(IntPtr src1, IntPtr src2, IntPtr dst, ProcessDescriptor var)
+      {
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               aew((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               aex((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               aey((Single*)src1, (Single*)src2, (Single*)dst, var);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            case VariableType.COMPLEX64:
+
+               aey((Single*)src1, (Single*)src2, (Single*)dst, var);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               aew((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               break;
+
+            case VariableType.RGBA32:
+
+               aex((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               aew((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               break;
+
+            case VariableType.ARGB32:
+
+               aex((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+      // This procedure adds the second image to the first one, and saturates the result to the maximum value for the gray levels of the image
+      public static unsafe void AddNoClip(IntPtr src1, IntPtr src2, IntPtr dst, ProcessDescriptor var)
+      {
+         // The BYTE, RGB48 and BGR24 cases share one handler, and UINT16, RGBA32 and ARGB32 share
+         // another. Adding a type means choosing the family whose pointer type matches its buffer.
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               aez((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               afa((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               afb((Single*)src1, (Single*)src2, (Single*)dst, var);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            case VariableType.COMPLEX64:
+
+               afb((Single*)src1, (Single*)src2, (Single*)dst, var);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               aez((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               break;
+
+            case VariableType.RGBA32:
+
+               afa((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               aez((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               break;
+
+            case VariableType.ARGB32:
+
+               afa((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+      // This procedure substracts the second image from the first one, and saturates the result to the minimum value
+      // for the gray levels of the image
+      public static unsafe void SubstractNoClip(IntPtr src1, IntPtr src2, IntPtr dst, ProcessDescriptor var)
+      {
+         // The same three handler families as in the other routines are used here: Byte, UInt16
+         // and Single.
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               afc((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               afd((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               afe((Single*)src1, (Single*)src2, (Single*)dst, var);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            case VariableType.COMPLEX64:
+
+               afe((Single*)src1, (Single*)src2, (Single*)dst, var);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               afc((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               break;
+
+            case VariableType.RGBA32:
+
+               afd((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               afc((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               break;
+
+            case VariableType.ARGB32:
+
+               afd((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+      // this procedure substracts the second image with an offset from the first one, and saturates he result to the minimum value
+      // for the gray levels of the image
+      public static unsafe void SubstractWithOffset(IntPtr src1, IntPtr src2, IntPtr dst, ProcessDescriptor var, double offset)
+      {
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               aff((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               afg((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               afh((Single*)src1, (Single*)src2, (Single*)dst, var, offset);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            case VariableType.COMPLEX64:
+
+               afh((Single*)src1, (Single*)src2, (Single*)dst, var, offset);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               aff((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset);
+               break;
+
+            case VariableType.RGBA32:
+
+               afg((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               aff((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset);
+               break;
+
+            case VariableType.ARGB32:
+
+               afg((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+
+      // this procedure substracts the second image with an offset in the gain and an offset from the first one, and 
+      // saturates he result to the minimum value for the gray levels of the image
+      public static unsafe void SubstractWithOffsetAndGain(IntPtr src1, IntPtr src2, IntPtr dst, ProcessDescriptor var, double offset, double gain)
+      {
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               afi((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset, gain);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               afj((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset, gain);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               afk((Single*)src1, (Single*)src2, (Single*)dst, var, offset, gain);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            case VariableType.COMPLEX64:
+
+               afk((Single*)src1, (Single*)src2, (Single*)dst, var, offset, gain);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               afi((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset, gain);
+               break;
+
+            case VariableType.RGBA32:
+
+               afj((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset, gain);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               afi((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset, gain);
+               break;
+
+            case VariableType.ARGB32:
+
+               afj((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset, gain);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+      // this procedure adds a scalar to the image
+      public static unsafe void AddScalar(IntPtr src, double scalar, IntPtr dst, ProcessDescriptor var)
+      {
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               afl((Byte*)src, (Byte*)dst, var, scalar);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               afm((UInt16*)src, (UInt16*)dst, var, scalar);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               afn((Single*)src, (Single*)dst, var, scalar);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            case VariableType.COMPLEX64:
+
+               afn((Single*)src, (Single*)dst, var, scalar);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               afl((Byte*)src, (Byte*)dst, var, scalar);
+               break;
+
+            case VariableType.RGBA32:
+
+               afm((UInt16*)src, (UInt16*)dst, var, scalar);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               afl((Byte*)src, (Byte*)dst, var, scalar);
+               break;
+
+            case VariableType.ARGB32:
+
+               afm((UInt16*)src, (UInt16*)dst, var, scalar);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+      // this procedure multiplies the image by a scalar
+      public static unsafe void MultiplyByScalar(IntPtr src, double scalar, IntPtr dst, ProcessDescriptor var)
+      {
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               afo((Byte*)src, (Byte*)dst, var, scalar);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               afp((UInt16*)src, (UInt16*)dst, var, scalar);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               afq((Single*)src, (Single*)dst, var, scalar);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            case VariableType.COMPLEX64:
+
+               afq((Single*)src, (Single*)dst, var, scalar);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               afo((Byte*)src, (Byte*)dst, var, scalar);
+               break;
+
+            case VariableType.RGBA32:
+
+               afp((UInt16*)src, (UInt16*)dst, var, scalar);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               afo((Byte*)src, (Byte*)dst, var, scalar);
+               break;
+
+            case VariableType.ARGB32:
+
+               afp((UInt16*)src, (UInt16*)dst, var, scalar);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+
+      // this procedure multiplies the image by a scalar, and saturates he result to the minimum value
+      // for the gray levels of the image
+      public static unsafe void MultiplyByScalarNoClip(IntPtr src, double scalar, IntPtr dst, ProcessDescriptor var)
+      {
+         // The handler is picked only by var.type, and types without a case write nothing to dst.
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               afr((Byte*)src, (Byte*)dst, var, scalar);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               afs((UInt16*)src, (UInt16*)dst, var, scalar);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               aft((Single*)src, (Single*)dst, var, scalar);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            case VariableType.COMPLEX64:
+
+               aft((Single*)src, (Single*)dst, var, scalar);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               afr((Byte*)src, (Byte*)dst, var, scalar);
+               break;
+
+            case VariableType.RGBA32:
+
+               afs((UInt16*)src, (UInt16*)dst, var, scalar);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               afr((Byte*)src, (Byte*)dst, var, scalar);
+               break;
+
+            case VariableType.ARGB32:
+
+               afs((UInt16*)src, (UInt16*)dst, var, scalar);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+      // this procedure multiplies the image by a scalar, and adds an offset
+      public static unsafe void LinearMultiplyByScalarWithOffset(IntPtr src, double gain, double offset, IntPtr dst, ProcessDescriptor var)
+      {
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               afu((Byte*)src, (Byte*)dst, var, gain, offset);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               afv((UInt16*)src, (UInt16*)dst, var, gain, offset);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               afw((Single*)src, (Single*)dst, var, gain, offset);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            case VariableType.COMPLEX64:
+
+               afw((Single*)src, (Single*)dst, var, gain, offset);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               afu((Byte*)src, (Byte*)dst, var, gain, offset);
+               break;
+
+            case VariableType.RGBA32:
+
+               afv((UInt16*)src, (UInt16*)dst, var, gain, offset);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               afu((Byte*)src, (Byte*)dst, var, gain, offset);
+               break;
+
+            case VariableType.ARGB32:
+
+               afv((UInt16*)src, (UInt16*)dst, var, gain, offset);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+
+      }
+
+
+      // this procedure multiplies the image by a scalar, and adds an offset saturates he result to the minimum value
+      // for the gray levels of the image
+      public static unsafe void LinearMultiplyByScalarWithOffsetNoClip(IntPtr src, double gain, double offset, IntPtr dst, ProcessDescriptor var)
+      {
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+
+               afx((Byte*)src, (Byte*)dst, var, gain, offset);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+
+               afy((UInt16*)src, (UInt16*)dst, var, gain, offset);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+
+               afz((Single*)src, (Single*)dst, var, gain, offset);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            case VariableType.COMPLEX64:
+
+               afz((Single*)src, (Single*)dst, var, gain, offset);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+
+               afx((Byte*)src, (Byte*)dst, var, gain, offset);
+               break;
+
+            case VariableType.RGBA32:
+
+               afy((UInt16*)src, (UInt16*)dst, var, gain, offset);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+
+               afx((Byte*)src, (Byte*)dst, var, gain, offset);
+               break;
+
+            case VariableType.ARGB32:
+
+               afy((UInt16*)src, (UInt16*)dst, var, gain, offset);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+      // this procedure multiplies the first image by the second one and saturates he result to the minimum value
+      // for the gray levels of the image (complex or real images are handled)
+      public static unsafe void Multiply(IntPtr src, IntPtr src1, IntPtr dst, ProcessDescriptor var)
+      {
+         switch (var.type)
+         {
+            case VariableType.BYTE:
+               aga((Byte*)src, (Byte*)src1, (Byte*)dst, var);
+               break;
+
+            case VariableType.CHAR:
+               break;
+
+            case VariableType.UINT16:
+               agb((UInt16*)src, (UInt16*)src1, (UInt16*)dst, var);
+               break;
+
+            case VariableType.INT16:
+               break;
+
+            case VariableType.UINT32:
+               break;
+
+            case VariableType.INT32:
+               break;
+
+            case VariableType.FLOAT32:
+               agc((Single*)src, (Single*)src1, (Single*)dst, var);
+               break;
+
+            case VariableType.FLOAT64:
+               break;
+
+            // This is the only routine here that treats COMPLEX64 as Complex values instead of as
+            // Single values. The multiplication therefore pairs each element's two components,
+            // rather than multiplying them element by element.
+            case VariableType.COMPLEX64:
+               adw((Complex*)src, (Complex*)src1, (Complex*)dst, var);
+               break;
+
+            case VariableType.COMPLEX128:
+               break;
+
+            case VariableType.BIT:
+               break;
+
+            case VariableType.RGB24:
+               break;
+
+            case VariableType.RGB48:
+               aga((Byte*)src, (Byte*)src1, (Byte*)dst, var);
+               break;
+
+            case VariableType.RGBA32:
+               agb((UInt16*)src, (UInt16*)src1, (UInt16*)dst, var);
+               break;
+
+            case VariableType.RGBA64:
+               break;
+
+            case VariableType.BGR24:
+               aga((Byte*)src, (Byte*)src1, (Byte*)dst, var);
+               break;
+
+            case VariableType.ARGB32:
+               agb((UInt16*)src, (UInt16*)src1, (UInt16*)dst, var);
+               break;
+
+            case VariableType.ARGB64:
+               break;
+         }
+      }
+
+   }
+}
