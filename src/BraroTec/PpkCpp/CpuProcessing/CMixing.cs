@@ -20,8 +20,8 @@ namespace BraroTec.PpkCpp.CpuProcessing
             switch(bytePitch)
             {
                 case VariableType.pixelType_8Bit:
-                // Only the source row length is scaled by channel count in this method. widthDst,
-                // heightDst and both offsets are passed through unchanged for every pixel type.
+                // The source row length, widthDst and xOfset are scaled by the channel count, so
+                // all three count elements; heightDst and yOffset pass through unchanged.
                 mixPaste_UInt8((byte*) src.ToPointer(), (byte*) dst.ToPointer(), width, height, 0f, 255f, widthDst, heightDst, xOfset, yOffset);
                 break;
                 
@@ -39,26 +39,26 @@ namespace BraroTec.PpkCpp.CpuProcessing
                 case VariableType.pixelType_Complex:
                 // Complex pixels are handed to the float routine as two floats each, so the row
                 // length becomes width * 2 while the height stays the same.
-                mixPaste_Float((float*) src.ToPointer(), (float*) dst.ToPointer(), width * 2, height, -2e+22f, 2e+22f, widthDst, heightDst, xOfset, yOffset);
+                mixPaste_Float((float*) src.ToPointer(), (float*) dst.ToPointer(), width * 2, height, -2e+22f, 2e+22f, widthDst * 2, heightDst, xOfset * 2, yOffset);
                 break;
                 
                 case VariableType.pixelType_Rgb8:
                 // Colour formats reuse the single-channel routine by counting each channel as its
                 // own element: width * 3 for RGB and width * 4 for RGBA. For example, a 100-pixel
                 // RGB8 row becomes 300 bytes.
-                mixPaste_UInt8((byte*) src.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0f, 255f, widthDst, heightDst, xOfset, yOffset);
+                mixPaste_UInt8((byte*) src.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0f, 255f, widthDst * 3, heightDst, xOfset * 3, yOffset);
                 break;
                 
                 case VariableType.pixelType_Rgb16U:
-                mixPaste_UInt16((ushort*) src.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0f, 65535f, widthDst, heightDst, xOfset, yOffset);
+                mixPaste_UInt16((ushort*) src.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0f, 65535f, widthDst * 3, heightDst, xOfset * 3, yOffset);
                 break;
                 
                 case VariableType.pixelType_Rgba8:
-                mixPaste_UInt8((byte*) src.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0f, 255f, widthDst, heightDst, xOfset, yOffset);
+                mixPaste_UInt8((byte*) src.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0f, 255f, widthDst * 4, heightDst, xOfset * 4, yOffset);
                 break;
                 
                 case VariableType.pixelType_Rgba16U:
-                mixPaste_UInt16((ushort*) src.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0f, 65535f, widthDst, heightDst, xOfset, yOffset);
+                mixPaste_UInt16((ushort*) src.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0f, 65535f, widthDst * 4, heightDst, xOfset * 4, yOffset);
                 break;
             }
         }
