@@ -570,10 +570,10 @@ namespace BraroTec.PpkCpp.CpuProcessing
             // a 512 × 512 image that is 262144 floats, or 1 MiB. It is released at the end of the
             // method, after the combined filter has read it.
             float* gradientsVariance = (float*)MainModule.new_array((ulong)(var.height * var.width) * sizeof(float));
-            // Scratch buffer for the optional pre-median output, sized as height × width floats.
-            // The 8-bit and 16-bit medians write into it through narrower pointer casts, so it is
-            // at least as large as any of those outputs.
-            var tmp = (float*)MainModule.new_array((ulong)(var.height * var.width) * sizeof(float));
+            // Scratch buffer for the optional pre-median output, sized at 8 bytes a pixel: the
+            // widest pixel, four ushorts or a COMPLEX64 pair of floats, so every median output
+            // fits.
+            var tmp = (float*)MainModule.new_array((ulong)(var.height * var.width) * 8);
             // Holds the image fed to the Gauss step below. It starts as the caller's source and is
             // switched to the median result only when a pre-median is requested.
             void* dataPtr = src.ToPointer();
