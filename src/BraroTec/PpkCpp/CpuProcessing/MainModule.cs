@@ -81,7 +81,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
             => Median(buf, Window(img, var, x, y, c, r, buf));
 
         private static double IntensityAt<T>(T* img, ProcessDescriptor var, int x, int y) where T : unmanaged, INumber<T>
-            => Intensity(img + ((long)Math.Clamp(y, 0, var.height - 1) * var.width + Math.Clamp(x, 0, var.width - 1)) * Channels(var.type), var.type);
+            => Intensity(img + Offset(var, x, y), var.type);
 
         /// <summary>
         /// gx² + gy² of the intensity at (x, y), differences as in Gradient.

@@ -55,11 +55,17 @@ namespace BraroTec.PpkCpp.CpuProcessing
         }
 
         /// <summary>
-        /// Reads channel c of pixel (x, y); a position outside the image takes the nearest edge
-        /// pixel.
+        /// The offset in elements of pixel (x, y); a position outside the image takes the nearest
+        /// edge pixel.
+        /// </summary>
+        internal static long Offset(ProcessDescriptor var, int x, int y)
+            => ((long)Math.Clamp(y, 0, var.height - 1) * var.width + Math.Clamp(x, 0, var.width - 1)) * Channels(var.type);
+
+        /// <summary>
+        /// Reads channel c of pixel (x, y), edge clamped as Offset.
         /// </summary>
         internal static double At<T>(T* img, ProcessDescriptor var, int x, int y, int c) where T : unmanaged, INumber<T>
-            => double.CreateTruncating(img[((long)Math.Clamp(y, 0, var.height - 1) * var.width + Math.Clamp(x, 0, var.width - 1)) * Channels(var.type) + c]);
+            => double.CreateTruncating(img[Offset(var, x, y) + c]);
 
         /// <summary>
         /// Writes every element (x, y, c) of dst as value(x, y, c).
