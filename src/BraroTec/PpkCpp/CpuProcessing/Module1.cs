@@ -247,13 +247,17 @@ namespace BraroTec.PpkCpp.CpuProcessing
         /// </summary>
         private static void Invert<T>(T* src, T* dst, ProcessDescriptor var) where T : unmanaged, INumber<T>
         {
-            double min = double.MaxValue, max = double.MinValue;
-            for (long i = 0, n = Elements(var); i < n; i++)
+            double full = typeof(T) == typeof(byte) ? 255 : 65535;
+            if (typeof(T) == typeof(float))
             {
-                min = Math.Min(min, double.CreateTruncating(src[i]));
-                max = Math.Max(max, double.CreateTruncating(src[i]));
+                double min = double.MaxValue, max = double.MinValue;
+                for (long i = 0, n = Elements(var); i < n; i++)
+                {
+                    min = Math.Min(min, double.CreateTruncating(src[i]));
+                    max = Math.Max(max, double.CreateTruncating(src[i]));
+                }
+                full = min + max;
             }
-            double full = typeof(T) == typeof(byte) ? 255 : typeof(T) == typeof(ushort) ? 65535 : min + max;
             PointOp(src, null, dst, var, false, (a, b) => full - a);
         }
 
