@@ -131,6 +131,15 @@ public class CNoiseFiltersTests
         Assert.Equal(new byte[] { 0, 50, 9 }, Filter(new byte[] { 0, 50, 9, 100, 50, 9, 0, 50, 200 }, VariableType.VT_8u_C4, 3, 1, (s, d, v) => CNoiseFilters.Median(s, d, v, 1, 1)).AsSpan(3, 3).ToArray());
 
     [Fact]
+    public void ComplexImageIsFilteredAndComparedAsReAndImPairs()
+    {
+        Assert.Equal(new float[] { 0, 4, 0, 4, 0, 100 }, Filter(new float[] { 0, 4, 9, 4, 0, 100 }, VariableType.VT_64f, 3, 1, (s, d, v) => CNoiseFilters.Median(s, d, v, 1, 1)));
+        double result = 0;
+        Pinned.With(p => result = CNoiseFilters.SquareRootDifference(p[0], p[1], Descriptor.Of(VariableType.VT_64f, 2, 1)), new float[] { 3, 0, 0, 0 }, new float[] { 0, 0, 0, 4 });
+        Assert.Equal(2.5, result);
+    }
+
+    [Fact]
     public void TypeWithoutARoutineLeavesDstAndGivesZeroDifference()
     {
         var dst = new byte[] { 1, 2 };
