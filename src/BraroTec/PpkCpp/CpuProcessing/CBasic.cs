@@ -16,7 +16,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
          {
             case VariableType.BYTE:
 
-               aeq((Byte*)src, (Byte*)dst, var);
+               Invert_8u((Byte*)src, (Byte*)dst, var);
                break;
 
             case VariableType.CHAR:
@@ -24,7 +24,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               aer((UInt16*)src, (UInt16*)dst, var);
+               Invert_16u((UInt16*)src, (UInt16*)dst, var);
                break;
 
             case VariableType.INT16:
@@ -38,7 +38,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               aes((Single*)src, (Single*)dst, var);
+               Invert_32f((Single*)src, (Single*)dst, var);
                break;
 
             case VariableType.FLOAT64:
@@ -47,7 +47,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
             // COMPLEX64 is routed to the Single handler, the same one used for FLOAT32.
             case VariableType.COMPLEX64:
 
-               aes((Single*)src, (Single*)dst, var);
+               Invert_32f((Single*)src, (Single*)dst, var);
                break;
 
             case VariableType.COMPLEX128:
@@ -61,22 +61,22 @@ namespace BraroTec.PpkCpp.CpuProcessing
                break;
 
             case VariableType.RGB48:
-               aeq((Byte*)src, (Byte*)dst, var);
+               Invert_8u((Byte*)src, (Byte*)dst, var);
                break;
 
             case VariableType.RGBA32:
-               aer((UInt16*)src, (UInt16*)dst, var);
+               Invert_16u((UInt16*)src, (UInt16*)dst, var);
                break;
 
             case VariableType.RGBA64:
                break;
 
             case VariableType.BGR24:
-               aeq((Byte*)src, (Byte*)dst, var);
+               Invert_8u((Byte*)src, (Byte*)dst, var);
                break;
 
             case VariableType.ARGB32:
-               aer((UInt16*)src, (UInt16*)dst, var);
+               Invert_16u((UInt16*)src, (UInt16*)dst, var);
                break;
 
             case VariableType.ARGB64:
@@ -834,7 +834,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
          {
             case VariableType.BYTE:
 
-               aet((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               Add_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
                break;
 
             case VariableType.CHAR:
@@ -842,7 +842,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               aeu((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               Add_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
                break;
 
             case VariableType.INT16:
@@ -855,14 +855,14 @@ namespace BraroTec.PpkCpp.CpuProcessing
                break;
 
             case VariableType.FLOAT32:
-               aev((Single*)src1, (Single*)src2, (Single*)dst, var);
+               Add_32f((Single*)src1, (Single*)src2, (Single*)dst, var);
                break;
 
             case VariableType.FLOAT64:
                break;
 
             case VariableType.COMPLEX64:
-               aev((Single*)src1, (Single*)src2, (Single*)dst, var);
+               Add_32f((Single*)src1, (Single*)src2, (Single*)dst, var);
                break;
 
             case VariableType.COMPLEX128:
@@ -877,12 +877,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               aet((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               Add_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
                break;
 
             case VariableType.RGBA32:
 
-               aeu((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               Add_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
                break;
 
             case VariableType.RGBA64:
@@ -890,12 +890,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               aet((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               Add_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
                break;
 
             case VariableType.ARGB32:
 
-               aeu((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               Add_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
                break;
 
             case VariableType.ARGB64:
@@ -913,7 +913,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
          {
             case VariableType.BYTE:
 
-               aew((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               Substract_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
                break;
 
             case VariableType.CHAR:
@@ -921,7 +921,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               aex((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               Substract_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
                break;
 
             case VariableType.INT16:
@@ -935,7 +935,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               aey((Single*)src1, (Single*)src2, (Single*)dst, var);
+               Substract_32f((Single*)src1, (Single*)src2, (Single*)dst, var);
                break;
 
             case VariableType.FLOAT64:
@@ -943,7 +943,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.COMPLEX64:
 
-               aey((Single*)src1, (Single*)src2, (Single*)dst, var);
+               Substract_32f((Single*)src1, (Single*)src2, (Single*)dst, var);
                break;
 
             case VariableType.COMPLEX128:
@@ -957,12 +957,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               aew((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               Substract_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
                break;
 
             case VariableType.RGBA32:
 
-               aex((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               Substract_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
                break;
 
             case VariableType.RGBA64:
@@ -970,12 +970,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               aew((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               Substract_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
                break;
 
             case VariableType.ARGB32:
 
-               aex((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               Substract_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
                break;
 
             case VariableType.ARGB64:
@@ -992,7 +992,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
          {
             case VariableType.BYTE:
 
-               aez((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               AddNoClip_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
                break;
 
             case VariableType.CHAR:
@@ -1000,7 +1000,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               afa((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               AddNoClip_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
                break;
 
             case VariableType.INT16:
@@ -1014,7 +1014,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               afb((Single*)src1, (Single*)src2, (Single*)dst, var);
+               AddNoClip_32f((Single*)src1, (Single*)src2, (Single*)dst, var);
                break;
 
             case VariableType.FLOAT64:
@@ -1022,7 +1022,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.COMPLEX64:
 
-               afb((Single*)src1, (Single*)src2, (Single*)dst, var);
+               AddNoClip_32f((Single*)src1, (Single*)src2, (Single*)dst, var);
                break;
 
             case VariableType.COMPLEX128:
@@ -1036,12 +1036,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               aez((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               AddNoClip_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
                break;
 
             case VariableType.RGBA32:
 
-               afa((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               AddNoClip_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
                break;
 
             case VariableType.RGBA64:
@@ -1049,12 +1049,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               aez((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               AddNoClip_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
                break;
 
             case VariableType.ARGB32:
 
-               afa((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               AddNoClip_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
                break;
 
             case VariableType.ARGB64:
@@ -1072,7 +1072,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
          {
             case VariableType.BYTE:
 
-               afc((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               SubstractNoClip_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
                break;
 
             case VariableType.CHAR:
@@ -1080,7 +1080,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               afd((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               SubstractNoClip_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
                break;
 
             case VariableType.INT16:
@@ -1094,7 +1094,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               afe((Single*)src1, (Single*)src2, (Single*)dst, var);
+               SubstractNoClip_32f((Single*)src1, (Single*)src2, (Single*)dst, var);
                break;
 
             case VariableType.FLOAT64:
@@ -1102,7 +1102,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.COMPLEX64:
 
-               afe((Single*)src1, (Single*)src2, (Single*)dst, var);
+               SubstractNoClip_32f((Single*)src1, (Single*)src2, (Single*)dst, var);
                break;
 
             case VariableType.COMPLEX128:
@@ -1116,12 +1116,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               afc((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               SubstractNoClip_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
                break;
 
             case VariableType.RGBA32:
 
-               afd((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               SubstractNoClip_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
                break;
 
             case VariableType.RGBA64:
@@ -1129,12 +1129,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               afc((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
+               SubstractNoClip_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var);
                break;
 
             case VariableType.ARGB32:
 
-               afd((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
+               SubstractNoClip_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var);
                break;
 
             case VariableType.ARGB64:
@@ -1150,7 +1150,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
          {
             case VariableType.BYTE:
 
-               aff((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset);
+               SubstractWithOffset_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset);
                break;
 
             case VariableType.CHAR:
@@ -1158,7 +1158,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               afg((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset);
+               SubstractWithOffset_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset);
                break;
 
             case VariableType.INT16:
@@ -1172,7 +1172,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               afh((Single*)src1, (Single*)src2, (Single*)dst, var, offset);
+               SubstractWithOffset_32f((Single*)src1, (Single*)src2, (Single*)dst, var, offset);
                break;
 
             case VariableType.FLOAT64:
@@ -1180,7 +1180,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.COMPLEX64:
 
-               afh((Single*)src1, (Single*)src2, (Single*)dst, var, offset);
+               SubstractWithOffset_32f((Single*)src1, (Single*)src2, (Single*)dst, var, offset);
                break;
 
             case VariableType.COMPLEX128:
@@ -1194,12 +1194,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               aff((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset);
+               SubstractWithOffset_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset);
                break;
 
             case VariableType.RGBA32:
 
-               afg((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset);
+               SubstractWithOffset_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset);
                break;
 
             case VariableType.RGBA64:
@@ -1207,12 +1207,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               aff((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset);
+               SubstractWithOffset_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset);
                break;
 
             case VariableType.ARGB32:
 
-               afg((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset);
+               SubstractWithOffset_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset);
                break;
 
             case VariableType.ARGB64:
@@ -1229,7 +1229,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
          {
             case VariableType.BYTE:
 
-               afi((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset, gain);
+               SubstractWithOffsetAndGain_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset, gain);
                break;
 
             case VariableType.CHAR:
@@ -1237,7 +1237,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               afj((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset, gain);
+               SubstractWithOffsetAndGain_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset, gain);
                break;
 
             case VariableType.INT16:
@@ -1251,7 +1251,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               afk((Single*)src1, (Single*)src2, (Single*)dst, var, offset, gain);
+               SubstractWithOffsetAndGain_32f((Single*)src1, (Single*)src2, (Single*)dst, var, offset, gain);
                break;
 
             case VariableType.FLOAT64:
@@ -1259,7 +1259,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.COMPLEX64:
 
-               afk((Single*)src1, (Single*)src2, (Single*)dst, var, offset, gain);
+               SubstractWithOffsetAndGain_32f((Single*)src1, (Single*)src2, (Single*)dst, var, offset, gain);
                break;
 
             case VariableType.COMPLEX128:
@@ -1273,12 +1273,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               afi((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset, gain);
+               SubstractWithOffsetAndGain_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset, gain);
                break;
 
             case VariableType.RGBA32:
 
-               afj((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset, gain);
+               SubstractWithOffsetAndGain_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset, gain);
                break;
 
             case VariableType.RGBA64:
@@ -1286,12 +1286,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               afi((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset, gain);
+               SubstractWithOffsetAndGain_8u((Byte*)src1, (Byte*)src2, (Byte*)dst, var, offset, gain);
                break;
 
             case VariableType.ARGB32:
 
-               afj((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset, gain);
+               SubstractWithOffsetAndGain_16u((UInt16*)src1, (UInt16*)src2, (UInt16*)dst, var, offset, gain);
                break;
 
             case VariableType.ARGB64:
@@ -1306,7 +1306,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
          {
             case VariableType.BYTE:
 
-               afl((Byte*)src, (Byte*)dst, var, scalar);
+               AddScalar_8u((Byte*)src, (Byte*)dst, var, scalar);
                break;
 
             case VariableType.CHAR:
@@ -1314,7 +1314,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               afm((UInt16*)src, (UInt16*)dst, var, scalar);
+               AddScalar_16u((UInt16*)src, (UInt16*)dst, var, scalar);
                break;
 
             case VariableType.INT16:
@@ -1328,7 +1328,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               afn((Single*)src, (Single*)dst, var, scalar);
+               AddScalar_32f((Single*)src, (Single*)dst, var, scalar);
                break;
 
             case VariableType.FLOAT64:
@@ -1336,7 +1336,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.COMPLEX64:
 
-               afn((Single*)src, (Single*)dst, var, scalar);
+               AddScalar_32f((Single*)src, (Single*)dst, var, scalar);
                break;
 
             case VariableType.COMPLEX128:
@@ -1350,12 +1350,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               afl((Byte*)src, (Byte*)dst, var, scalar);
+               AddScalar_8u((Byte*)src, (Byte*)dst, var, scalar);
                break;
 
             case VariableType.RGBA32:
 
-               afm((UInt16*)src, (UInt16*)dst, var, scalar);
+               AddScalar_16u((UInt16*)src, (UInt16*)dst, var, scalar);
                break;
 
             case VariableType.RGBA64:
@@ -1363,12 +1363,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               afl((Byte*)src, (Byte*)dst, var, scalar);
+               AddScalar_8u((Byte*)src, (Byte*)dst, var, scalar);
                break;
 
             case VariableType.ARGB32:
 
-               afm((UInt16*)src, (UInt16*)dst, var, scalar);
+               AddScalar_16u((UInt16*)src, (UInt16*)dst, var, scalar);
                break;
 
             case VariableType.ARGB64:
@@ -1383,7 +1383,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
          {
             case VariableType.BYTE:
 
-               afo((Byte*)src, (Byte*)dst, var, scalar);
+               MultiplyByScalar_8u((Byte*)src, (Byte*)dst, var, scalar);
                break;
 
             case VariableType.CHAR:
@@ -1391,7 +1391,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               afp((UInt16*)src, (UInt16*)dst, var, scalar);
+               MultiplyByScalar_16u((UInt16*)src, (UInt16*)dst, var, scalar);
                break;
 
             case VariableType.INT16:
@@ -1405,7 +1405,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               afq((Single*)src, (Single*)dst, var, scalar);
+               MultiplyByScalar_32f((Single*)src, (Single*)dst, var, scalar);
                break;
 
             case VariableType.FLOAT64:
@@ -1413,7 +1413,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.COMPLEX64:
 
-               afq((Single*)src, (Single*)dst, var, scalar);
+               MultiplyByScalar_32f((Single*)src, (Single*)dst, var, scalar);
                break;
 
             case VariableType.COMPLEX128:
@@ -1427,12 +1427,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               afo((Byte*)src, (Byte*)dst, var, scalar);
+               MultiplyByScalar_8u((Byte*)src, (Byte*)dst, var, scalar);
                break;
 
             case VariableType.RGBA32:
 
-               afp((UInt16*)src, (UInt16*)dst, var, scalar);
+               MultiplyByScalar_16u((UInt16*)src, (UInt16*)dst, var, scalar);
                break;
 
             case VariableType.RGBA64:
@@ -1440,12 +1440,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               afo((Byte*)src, (Byte*)dst, var, scalar);
+               MultiplyByScalar_8u((Byte*)src, (Byte*)dst, var, scalar);
                break;
 
             case VariableType.ARGB32:
 
-               afp((UInt16*)src, (UInt16*)dst, var, scalar);
+               MultiplyByScalar_16u((UInt16*)src, (UInt16*)dst, var, scalar);
                break;
 
             case VariableType.ARGB64:
@@ -1463,7 +1463,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
          {
             case VariableType.BYTE:
 
-               afr((Byte*)src, (Byte*)dst, var, scalar);
+               MultiplyByScalarNoClip_8u((Byte*)src, (Byte*)dst, var, scalar);
                break;
 
             case VariableType.CHAR:
@@ -1471,7 +1471,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               afs((UInt16*)src, (UInt16*)dst, var, scalar);
+               MultiplyByScalarNoClip_16u((UInt16*)src, (UInt16*)dst, var, scalar);
                break;
 
             case VariableType.INT16:
@@ -1485,7 +1485,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               aft((Single*)src, (Single*)dst, var, scalar);
+               MultiplyByScalarNoClip_32f((Single*)src, (Single*)dst, var, scalar);
                break;
 
             case VariableType.FLOAT64:
@@ -1493,7 +1493,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.COMPLEX64:
 
-               aft((Single*)src, (Single*)dst, var, scalar);
+               MultiplyByScalarNoClip_32f((Single*)src, (Single*)dst, var, scalar);
                break;
 
             case VariableType.COMPLEX128:
@@ -1507,12 +1507,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               afr((Byte*)src, (Byte*)dst, var, scalar);
+               MultiplyByScalarNoClip_8u((Byte*)src, (Byte*)dst, var, scalar);
                break;
 
             case VariableType.RGBA32:
 
-               afs((UInt16*)src, (UInt16*)dst, var, scalar);
+               MultiplyByScalarNoClip_16u((UInt16*)src, (UInt16*)dst, var, scalar);
                break;
 
             case VariableType.RGBA64:
@@ -1520,12 +1520,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               afr((Byte*)src, (Byte*)dst, var, scalar);
+               MultiplyByScalarNoClip_8u((Byte*)src, (Byte*)dst, var, scalar);
                break;
 
             case VariableType.ARGB32:
 
-               afs((UInt16*)src, (UInt16*)dst, var, scalar);
+               MultiplyByScalarNoClip_16u((UInt16*)src, (UInt16*)dst, var, scalar);
                break;
 
             case VariableType.ARGB64:
@@ -1540,7 +1540,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
          {
             case VariableType.BYTE:
 
-               afu((Byte*)src, (Byte*)dst, var, gain, offset);
+               LinearMultiplyByScalarWithOffset_8u((Byte*)src, (Byte*)dst, var, gain, offset);
                break;
 
             case VariableType.CHAR:
@@ -1548,7 +1548,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               afv((UInt16*)src, (UInt16*)dst, var, gain, offset);
+               LinearMultiplyByScalarWithOffset_16u((UInt16*)src, (UInt16*)dst, var, gain, offset);
                break;
 
             case VariableType.INT16:
@@ -1562,7 +1562,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               afw((Single*)src, (Single*)dst, var, gain, offset);
+               LinearMultiplyByScalarWithOffset_32f((Single*)src, (Single*)dst, var, gain, offset);
                break;
 
             case VariableType.FLOAT64:
@@ -1570,7 +1570,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.COMPLEX64:
 
-               afw((Single*)src, (Single*)dst, var, gain, offset);
+               LinearMultiplyByScalarWithOffset_32f((Single*)src, (Single*)dst, var, gain, offset);
                break;
 
             case VariableType.COMPLEX128:
@@ -1584,12 +1584,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               afu((Byte*)src, (Byte*)dst, var, gain, offset);
+               LinearMultiplyByScalarWithOffset_8u((Byte*)src, (Byte*)dst, var, gain, offset);
                break;
 
             case VariableType.RGBA32:
 
-               afv((UInt16*)src, (UInt16*)dst, var, gain, offset);
+               LinearMultiplyByScalarWithOffset_16u((UInt16*)src, (UInt16*)dst, var, gain, offset);
                break;
 
             case VariableType.RGBA64:
@@ -1597,12 +1597,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               afu((Byte*)src, (Byte*)dst, var, gain, offset);
+               LinearMultiplyByScalarWithOffset_8u((Byte*)src, (Byte*)dst, var, gain, offset);
                break;
 
             case VariableType.ARGB32:
 
-               afv((UInt16*)src, (UInt16*)dst, var, gain, offset);
+               LinearMultiplyByScalarWithOffset_16u((UInt16*)src, (UInt16*)dst, var, gain, offset);
                break;
 
             case VariableType.ARGB64:
@@ -1620,7 +1620,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
          {
             case VariableType.BYTE:
 
-               afx((Byte*)src, (Byte*)dst, var, gain, offset);
+               LinearMultiplyByScalarWithOffsetNoClip_8u((Byte*)src, (Byte*)dst, var, gain, offset);
                break;
 
             case VariableType.CHAR:
@@ -1628,7 +1628,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               afy((UInt16*)src, (UInt16*)dst, var, gain, offset);
+               LinearMultiplyByScalarWithOffsetNoClip_16u((UInt16*)src, (UInt16*)dst, var, gain, offset);
                break;
 
             case VariableType.INT16:
@@ -1642,7 +1642,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               afz((Single*)src, (Single*)dst, var, gain, offset);
+               LinearMultiplyByScalarWithOffsetNoClip_32f((Single*)src, (Single*)dst, var, gain, offset);
                break;
 
             case VariableType.FLOAT64:
@@ -1650,7 +1650,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.COMPLEX64:
 
-               afz((Single*)src, (Single*)dst, var, gain, offset);
+               LinearMultiplyByScalarWithOffsetNoClip_32f((Single*)src, (Single*)dst, var, gain, offset);
                break;
 
             case VariableType.COMPLEX128:
@@ -1664,12 +1664,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               afx((Byte*)src, (Byte*)dst, var, gain, offset);
+               LinearMultiplyByScalarWithOffsetNoClip_8u((Byte*)src, (Byte*)dst, var, gain, offset);
                break;
 
             case VariableType.RGBA32:
 
-               afy((UInt16*)src, (UInt16*)dst, var, gain, offset);
+               LinearMultiplyByScalarWithOffsetNoClip_16u((UInt16*)src, (UInt16*)dst, var, gain, offset);
                break;
 
             case VariableType.RGBA64:
@@ -1677,12 +1677,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               afx((Byte*)src, (Byte*)dst, var, gain, offset);
+               LinearMultiplyByScalarWithOffsetNoClip_8u((Byte*)src, (Byte*)dst, var, gain, offset);
                break;
 
             case VariableType.ARGB32:
 
-               afy((UInt16*)src, (UInt16*)dst, var, gain, offset);
+               LinearMultiplyByScalarWithOffsetNoClip_16u((UInt16*)src, (UInt16*)dst, var, gain, offset);
                break;
 
             case VariableType.ARGB64:
@@ -1697,14 +1697,14 @@ namespace BraroTec.PpkCpp.CpuProcessing
          switch (var.type)
          {
             case VariableType.BYTE:
-               aga((Byte*)src, (Byte*)src1, (Byte*)dst, var);
+               Multiply_8u((Byte*)src, (Byte*)src1, (Byte*)dst, var);
                break;
 
             case VariableType.CHAR:
                break;
 
             case VariableType.UINT16:
-               agb((UInt16*)src, (UInt16*)src1, (UInt16*)dst, var);
+               Multiply_16u((UInt16*)src, (UInt16*)src1, (UInt16*)dst, var);
                break;
 
             case VariableType.INT16:
@@ -1717,7 +1717,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
                break;
 
             case VariableType.FLOAT32:
-               agc((Single*)src, (Single*)src1, (Single*)dst, var);
+               Multiply_32f((Single*)src, (Single*)src1, (Single*)dst, var);
                break;
 
             case VariableType.FLOAT64:
@@ -1727,7 +1727,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
             // Single values. The multiplication therefore pairs each element's two components,
             // rather than multiplying them element by element.
             case VariableType.COMPLEX64:
-               adw((Complex*)src, (Complex*)src1, (Complex*)dst, var);
+               Multiply_Complex((Complex*)src, (Complex*)src1, (Complex*)dst, var);
                break;
 
             case VariableType.COMPLEX128:
@@ -1740,22 +1740,22 @@ namespace BraroTec.PpkCpp.CpuProcessing
                break;
 
             case VariableType.RGB48:
-               aga((Byte*)src, (Byte*)src1, (Byte*)dst, var);
+               Multiply_8u((Byte*)src, (Byte*)src1, (Byte*)dst, var);
                break;
 
             case VariableType.RGBA32:
-               agb((UInt16*)src, (UInt16*)src1, (UInt16*)dst, var);
+               Multiply_16u((UInt16*)src, (UInt16*)src1, (UInt16*)dst, var);
                break;
 
             case VariableType.RGBA64:
                break;
 
             case VariableType.BGR24:
-               aga((Byte*)src, (Byte*)src1, (Byte*)dst, var);
+               Multiply_8u((Byte*)src, (Byte*)src1, (Byte*)dst, var);
                break;
 
             case VariableType.ARGB32:
-               agb((UInt16*)src, (UInt16*)src1, (UInt16*)dst, var);
+               Multiply_16u((UInt16*)src, (UInt16*)src1, (UInt16*)dst, var);
                break;
 
             case VariableType.ARGB64:

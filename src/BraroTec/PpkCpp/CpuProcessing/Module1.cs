@@ -282,50 +282,50 @@ namespace BraroTec.PpkCpp.CpuProcessing
         private static void Multiply<T>(T* src, T* src1, T* dst, ProcessDescriptor var) where T : unmanaged, INumber<T>
             => PointOp(src, src1, dst, var, false, (a, b) => a * b);
 
-        internal static void aeq(byte* src, byte* dst, ProcessDescriptor var) => Invert(src, dst, var);
-        internal static void aer(ushort* src, ushort* dst, ProcessDescriptor var) => Invert(src, dst, var);
-        internal static void aes(float* src, float* dst, ProcessDescriptor var) => Invert(src, dst, var);
-        internal static void aet(byte* src1, byte* src2, byte* dst, ProcessDescriptor var) => Add(src1, src2, dst, var, false);
-        internal static void aeu(ushort* src1, ushort* src2, ushort* dst, ProcessDescriptor var) => Add(src1, src2, dst, var, false);
-        internal static void aev(float* src1, float* src2, float* dst, ProcessDescriptor var) => Add(src1, src2, dst, var, false);
-        internal static void aew(byte* src1, byte* src2, byte* dst, ProcessDescriptor var) => Substract(src1, src2, dst, var, false);
-        internal static void aex(ushort* src1, ushort* src2, ushort* dst, ProcessDescriptor var) => Substract(src1, src2, dst, var, false);
-        internal static void aey(float* src1, float* src2, float* dst, ProcessDescriptor var) => Substract(src1, src2, dst, var, false);
-        internal static void aez(byte* src1, byte* src2, byte* dst, ProcessDescriptor var) => Add(src1, src2, dst, var, true);
-        internal static void afa(ushort* src1, ushort* src2, ushort* dst, ProcessDescriptor var) => Add(src1, src2, dst, var, true);
-        internal static void afb(float* src1, float* src2, float* dst, ProcessDescriptor var) => Add(src1, src2, dst, var, true);
-        internal static void afc(byte* src1, byte* src2, byte* dst, ProcessDescriptor var) => Substract(src1, src2, dst, var, true);
-        internal static void afd(ushort* src1, ushort* src2, ushort* dst, ProcessDescriptor var) => Substract(src1, src2, dst, var, true);
-        internal static void afe(float* src1, float* src2, float* dst, ProcessDescriptor var) => Substract(src1, src2, dst, var, true);
-        internal static void aff(byte* src1, byte* src2, byte* dst, ProcessDescriptor var, double offset) => SubstractWithOffsetAndGain(src1, src2, dst, var, offset, 1);
-        internal static void afg(ushort* src1, ushort* src2, ushort* dst, ProcessDescriptor var, double offset) => SubstractWithOffsetAndGain(src1, src2, dst, var, offset, 1);
-        internal static void afh(float* src1, float* src2, float* dst, ProcessDescriptor var, double offset) => SubstractWithOffsetAndGain(src1, src2, dst, var, offset, 1);
-        internal static void afi(byte* src1, byte* src2, byte* dst, ProcessDescriptor var, double offset, double gain) => SubstractWithOffsetAndGain(src1, src2, dst, var, offset, gain);
-        internal static void afj(ushort* src1, ushort* src2, ushort* dst, ProcessDescriptor var, double offset, double gain) => SubstractWithOffsetAndGain(src1, src2, dst, var, offset, gain);
-        internal static void afk(float* src1, float* src2, float* dst, ProcessDescriptor var, double offset, double gain) => SubstractWithOffsetAndGain(src1, src2, dst, var, offset, gain);
-        internal static void afl(byte* src, byte* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, 1, scalar, false);
-        internal static void afm(ushort* src, ushort* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, 1, scalar, false);
-        internal static void afn(float* src, float* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, 1, scalar, false);
-        internal static void afo(byte* src, byte* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, scalar, 0, false);
-        internal static void afp(ushort* src, ushort* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, scalar, 0, false);
-        internal static void afq(float* src, float* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, scalar, 0, false);
-        internal static void afr(byte* src, byte* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, scalar, 0, true);
-        internal static void afs(ushort* src, ushort* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, scalar, 0, true);
-        internal static void aft(float* src, float* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, scalar, 0, true);
-        internal static void afu(byte* src, byte* dst, ProcessDescriptor var, double gain, double offset) => Linear(src, dst, var, gain, offset, false);
-        internal static void afv(ushort* src, ushort* dst, ProcessDescriptor var, double gain, double offset) => Linear(src, dst, var, gain, offset, false);
-        internal static void afw(float* src, float* dst, ProcessDescriptor var, double gain, double offset) => Linear(src, dst, var, gain, offset, false);
-        internal static void afx(byte* src, byte* dst, ProcessDescriptor var, double gain, double offset) => Linear(src, dst, var, gain, offset, true);
-        internal static void afy(ushort* src, ushort* dst, ProcessDescriptor var, double gain, double offset) => Linear(src, dst, var, gain, offset, true);
-        internal static void afz(float* src, float* dst, ProcessDescriptor var, double gain, double offset) => Linear(src, dst, var, gain, offset, true);
-        internal static void aga(byte* src, byte* src1, byte* dst, ProcessDescriptor var) => Multiply(src, src1, dst, var);
-        internal static void agb(ushort* src, ushort* src1, ushort* dst, ProcessDescriptor var) => Multiply(src, src1, dst, var);
-        internal static void agc(float* src, float* src1, float* dst, ProcessDescriptor var) => Multiply(src, src1, dst, var);
+        internal static void Invert_8u(byte* src, byte* dst, ProcessDescriptor var) => Invert(src, dst, var);
+        internal static void Invert_16u(ushort* src, ushort* dst, ProcessDescriptor var) => Invert(src, dst, var);
+        internal static void Invert_32f(float* src, float* dst, ProcessDescriptor var) => Invert(src, dst, var);
+        internal static void Add_8u(byte* src1, byte* src2, byte* dst, ProcessDescriptor var) => Add(src1, src2, dst, var, false);
+        internal static void Add_16u(ushort* src1, ushort* src2, ushort* dst, ProcessDescriptor var) => Add(src1, src2, dst, var, false);
+        internal static void Add_32f(float* src1, float* src2, float* dst, ProcessDescriptor var) => Add(src1, src2, dst, var, false);
+        internal static void Substract_8u(byte* src1, byte* src2, byte* dst, ProcessDescriptor var) => Substract(src1, src2, dst, var, false);
+        internal static void Substract_16u(ushort* src1, ushort* src2, ushort* dst, ProcessDescriptor var) => Substract(src1, src2, dst, var, false);
+        internal static void Substract_32f(float* src1, float* src2, float* dst, ProcessDescriptor var) => Substract(src1, src2, dst, var, false);
+        internal static void AddNoClip_8u(byte* src1, byte* src2, byte* dst, ProcessDescriptor var) => Add(src1, src2, dst, var, true);
+        internal static void AddNoClip_16u(ushort* src1, ushort* src2, ushort* dst, ProcessDescriptor var) => Add(src1, src2, dst, var, true);
+        internal static void AddNoClip_32f(float* src1, float* src2, float* dst, ProcessDescriptor var) => Add(src1, src2, dst, var, true);
+        internal static void SubstractNoClip_8u(byte* src1, byte* src2, byte* dst, ProcessDescriptor var) => Substract(src1, src2, dst, var, true);
+        internal static void SubstractNoClip_16u(ushort* src1, ushort* src2, ushort* dst, ProcessDescriptor var) => Substract(src1, src2, dst, var, true);
+        internal static void SubstractNoClip_32f(float* src1, float* src2, float* dst, ProcessDescriptor var) => Substract(src1, src2, dst, var, true);
+        internal static void SubstractWithOffset_8u(byte* src1, byte* src2, byte* dst, ProcessDescriptor var, double offset) => SubstractWithOffsetAndGain(src1, src2, dst, var, offset, 1);
+        internal static void SubstractWithOffset_16u(ushort* src1, ushort* src2, ushort* dst, ProcessDescriptor var, double offset) => SubstractWithOffsetAndGain(src1, src2, dst, var, offset, 1);
+        internal static void SubstractWithOffset_32f(float* src1, float* src2, float* dst, ProcessDescriptor var, double offset) => SubstractWithOffsetAndGain(src1, src2, dst, var, offset, 1);
+        internal static void SubstractWithOffsetAndGain_8u(byte* src1, byte* src2, byte* dst, ProcessDescriptor var, double offset, double gain) => SubstractWithOffsetAndGain(src1, src2, dst, var, offset, gain);
+        internal static void SubstractWithOffsetAndGain_16u(ushort* src1, ushort* src2, ushort* dst, ProcessDescriptor var, double offset, double gain) => SubstractWithOffsetAndGain(src1, src2, dst, var, offset, gain);
+        internal static void SubstractWithOffsetAndGain_32f(float* src1, float* src2, float* dst, ProcessDescriptor var, double offset, double gain) => SubstractWithOffsetAndGain(src1, src2, dst, var, offset, gain);
+        internal static void AddScalar_8u(byte* src, byte* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, 1, scalar, false);
+        internal static void AddScalar_16u(ushort* src, ushort* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, 1, scalar, false);
+        internal static void AddScalar_32f(float* src, float* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, 1, scalar, false);
+        internal static void MultiplyByScalar_8u(byte* src, byte* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, scalar, 0, false);
+        internal static void MultiplyByScalar_16u(ushort* src, ushort* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, scalar, 0, false);
+        internal static void MultiplyByScalar_32f(float* src, float* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, scalar, 0, false);
+        internal static void MultiplyByScalarNoClip_8u(byte* src, byte* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, scalar, 0, true);
+        internal static void MultiplyByScalarNoClip_16u(ushort* src, ushort* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, scalar, 0, true);
+        internal static void MultiplyByScalarNoClip_32f(float* src, float* dst, ProcessDescriptor var, double scalar) => Linear(src, dst, var, scalar, 0, true);
+        internal static void LinearMultiplyByScalarWithOffset_8u(byte* src, byte* dst, ProcessDescriptor var, double gain, double offset) => Linear(src, dst, var, gain, offset, false);
+        internal static void LinearMultiplyByScalarWithOffset_16u(ushort* src, ushort* dst, ProcessDescriptor var, double gain, double offset) => Linear(src, dst, var, gain, offset, false);
+        internal static void LinearMultiplyByScalarWithOffset_32f(float* src, float* dst, ProcessDescriptor var, double gain, double offset) => Linear(src, dst, var, gain, offset, false);
+        internal static void LinearMultiplyByScalarWithOffsetNoClip_8u(byte* src, byte* dst, ProcessDescriptor var, double gain, double offset) => Linear(src, dst, var, gain, offset, true);
+        internal static void LinearMultiplyByScalarWithOffsetNoClip_16u(ushort* src, ushort* dst, ProcessDescriptor var, double gain, double offset) => Linear(src, dst, var, gain, offset, true);
+        internal static void LinearMultiplyByScalarWithOffsetNoClip_32f(float* src, float* dst, ProcessDescriptor var, double gain, double offset) => Linear(src, dst, var, gain, offset, true);
+        internal static void Multiply_8u(byte* src, byte* src1, byte* dst, ProcessDescriptor var) => Multiply(src, src1, dst, var);
+        internal static void Multiply_16u(ushort* src, ushort* src1, ushort* dst, ProcessDescriptor var) => Multiply(src, src1, dst, var);
+        internal static void Multiply_32f(float* src, float* src1, float* dst, ProcessDescriptor var) => Multiply(src, src1, dst, var);
 
         /// <summary>
         /// Multiplies each COMPLEX64 pixel as complex numbers: (a+bi)(c+di) = (ac − bd) + (ad + bc)i.
         /// </summary>
-        internal static void adw(Complex* src, Complex* src1, Complex* dst, ProcessDescriptor var)
+        internal static void Multiply_Complex(Complex* src, Complex* src1, Complex* dst, ProcessDescriptor var)
         {
             float* a = (float*)src, b = (float*)src1, d = (float*)dst;
             for (long i = 0; i < 2L * var.width * var.height; i += 2)
