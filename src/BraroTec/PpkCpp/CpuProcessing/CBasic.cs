@@ -135,7 +135,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
          {
             case VariableType.BYTE:
 
-               apu((Byte*)src, (Byte*)dst, pTmp, sigma, var);
+               Gauss_8u((Byte*)src, (Byte*)dst, pTmp, sigma, var);
                break;
 
             case VariableType.CHAR:
@@ -143,7 +143,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               apv((UInt16*)src, (UInt16*)dst, pTmp, sigma, var);
+               Gauss_16u((UInt16*)src, (UInt16*)dst, pTmp, sigma, var);
                break;
 
             case VariableType.INT16:
@@ -157,7 +157,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               apw((Single*)src, (Single*)dst, pTmp, sigma, var);
+               Gauss_32f((Single*)src, (Single*)dst, pTmp, sigma, var);
                break;
 
             case VariableType.FLOAT64:
@@ -166,7 +166,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
             // COMPLEX64 goes through the Single handler, the same one used for FLOAT32.
             case VariableType.COMPLEX64:
 
-               apw((Single*)src, (Single*)dst, pTmp, sigma, var);
+               Gauss_32f((Single*)src, (Single*)dst, pTmp, sigma, var);
                break;
 
             case VariableType.COMPLEX128:
@@ -181,12 +181,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               apu((Byte*)src, (Byte*)dst, pTmp, sigma, var);
+               Gauss_8u((Byte*)src, (Byte*)dst, pTmp, sigma, var);
                break;
 
             case VariableType.RGBA32:
 
-               apv((UInt16*)src, (UInt16*)dst, pTmp, sigma, var);
+               Gauss_16u((UInt16*)src, (UInt16*)dst, pTmp, sigma, var);
                break;
 
             case VariableType.RGBA64:
@@ -194,12 +194,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               apu((Byte*)src, (Byte*)dst, pTmp, sigma, var);
+               Gauss_8u((Byte*)src, (Byte*)dst, pTmp, sigma, var);
                break;
 
             case VariableType.ARGB32:
 
-               apv((UInt16*)src, (UInt16*)dst, pTmp, sigma, var);
+               Gauss_16u((UInt16*)src, (UInt16*)dst, pTmp, sigma, var);
                break;
 
             case VariableType.ARGB64:
@@ -230,7 +230,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
          {
             case VariableType.BYTE:
 
-               adr((Byte*)src, (Byte*)dst, sigma, strength, var);
+               UnsharpMask_8u((Byte*)src, (Byte*)dst, sigma, strength, var);
                break;
 
             case VariableType.CHAR:
@@ -238,7 +238,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               ads((UInt16*)src, (UInt16*)dst, sigma, strength, var);
+               UnsharpMask_16u((UInt16*)src, (UInt16*)dst, sigma, strength, var);
                break;
 
             case VariableType.INT16:
@@ -252,7 +252,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               adt((Single*)src, (Single*)dst, sigma, strength, var);
+               UnsharpMask_32f((Single*)src, (Single*)dst, sigma, strength, var);
                break;
 
             case VariableType.FLOAT64:
@@ -261,7 +261,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
             // COMPLEX64 uses the Single sharpening handler, the same one used for FLOAT32.
             case VariableType.COMPLEX64:
 
-               adt((Single*)src, (Single*)dst, sigma, strength, var);
+               UnsharpMask_32f((Single*)src, (Single*)dst, sigma, strength, var);
                break;
 
             case VariableType.COMPLEX128:
@@ -275,12 +275,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               adr((Byte*)src, (Byte*)dst, sigma, strength, var);
+               UnsharpMask_8u((Byte*)src, (Byte*)dst, sigma, strength, var);
                break;
 
             case VariableType.RGBA32:
 
-               ads((UInt16*)src, (UInt16*)dst, sigma, strength, var);
+               UnsharpMask_16u((UInt16*)src, (UInt16*)dst, sigma, strength, var);
                break;
 
             case VariableType.RGBA64:
@@ -288,12 +288,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               adr((Byte*)src, (Byte*)dst, sigma, strength, var);
+               UnsharpMask_8u((Byte*)src, (Byte*)dst, sigma, strength, var);
                break;
 
             case VariableType.ARGB32:
 
-               ads((UInt16*)src, (UInt16*)dst, sigma, strength, var);
+               UnsharpMask_16u((UInt16*)src, (UInt16*)dst, sigma, strength, var);
                break;
 
             case VariableType.ARGB64:
@@ -312,7 +312,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
          {
             case VariableType.BYTE:
 
-               apx((Byte*)src, (Byte*)dst, var);
+               Gradient_8u((Byte*)src, (Byte*)dst, var);
                break;
 
             case VariableType.CHAR:
@@ -320,7 +320,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               apy((UInt16*)src, (UInt16*)dst, var);
+               Gradient_16u((UInt16*)src, (UInt16*)dst, var);
                break;
 
             case VariableType.INT16:
@@ -334,7 +334,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               apz((Single*)src, (Single*)dst, var);
+               Gradient_32f((Single*)src, (Single*)dst, var);
                break;
 
             case VariableType.FLOAT64:
@@ -342,7 +342,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.COMPLEX64:
 
-               apz((Single*)src, (Single*)dst, var);
+               Gradient_32f((Single*)src, (Single*)dst, var);
                break;
 
             case VariableType.COMPLEX128:
@@ -356,12 +356,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               apx((Byte*)src, (Byte*)dst, var);
+               Gradient_8u((Byte*)src, (Byte*)dst, var);
                break;
 
             case VariableType.RGBA32:
 
-               apy((UInt16*)src, (UInt16*)dst, var);
+               Gradient_16u((UInt16*)src, (UInt16*)dst, var);
                break;
 
             case VariableType.RGBA64:
@@ -369,12 +369,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               apx((Byte*)src, (Byte*)dst, var);
+               Gradient_8u((Byte*)src, (Byte*)dst, var);
                break;
 
             case VariableType.ARGB32:
 
-               apy((UInt16*)src, (UInt16*)dst, var);
+               Gradient_16u((UInt16*)src, (UInt16*)dst, var);
                break;
 
             case VariableType.ARGB64:
@@ -397,7 +397,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
             {
                case VariableType.BYTE:
 
-                  agg((Byte*)src, (Byte*)dst, var, dstScale);
+                  ScaleUp_8u((Byte*)src, (Byte*)dst, var, dstScale);
                   break;
 
 
@@ -407,7 +407,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
                case VariableType.UINT16:
 
-                  agh((UInt16*)src, (UInt16*)dst, var, dstScale);
+                  ScaleUp_16u((UInt16*)src, (UInt16*)dst, var, dstScale);
                   break;
 
 
@@ -425,7 +425,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
                case VariableType.FLOAT32:
 
-                  agi((Single*)src, (Single*)dst, var, dstScale);
+                  ScaleUp_32f((Single*)src, (Single*)dst, var, dstScale);
                   break;
 
 
@@ -435,7 +435,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
                case VariableType.COMPLEX64:
 
-                  agi((Single*)src, (Single*)dst, var, dstScale);
+                  ScaleUp_32f((Single*)src, (Single*)dst, var, dstScale);
                   break;
 
 
@@ -453,13 +453,13 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
                case VariableType.RGB48:
 
-                  agg((Byte*)src, (Byte*)dst, var, dstScale);
+                  ScaleUp_8u((Byte*)src, (Byte*)dst, var, dstScale);
                   break;
 
 
                case VariableType.RGBA32:
 
-                  agh((UInt16*)src, (UInt16*)dst, var, dstScale);
+                  ScaleUp_16u((UInt16*)src, (UInt16*)dst, var, dstScale);
                   break;
 
 
@@ -469,13 +469,13 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
                case VariableType.BGR24:
 
-                  agg((Byte*)src, (Byte*)dst, var, dstScale);
+                  ScaleUp_8u((Byte*)src, (Byte*)dst, var, dstScale);
                   break;
 
 
                case VariableType.ARGB32:
 
-                  agh((UInt16*)src, (UInt16*)dst, var, dstScale);
+                  ScaleUp_16u((UInt16*)src, (UInt16*)dst, var, dstScale);
                   break;
 
 
@@ -489,7 +489,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
             {
                case VariableType.BYTE:
 
-                  agj((Byte*)src, (Byte*)dst, var, srcScale);
+                  ScaleDown_8u((Byte*)src, (Byte*)dst, var, srcScale);
                   break;
 
 
@@ -499,7 +499,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
                case VariableType.UINT16:
 
-                  agk((UInt16*)src, (UInt16*)dst, var, srcScale);
+                  ScaleDown_16u((UInt16*)src, (UInt16*)dst, var, srcScale);
                   break;
 
 
@@ -517,7 +517,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
                case VariableType.FLOAT32:
 
-                  agl((Single*)src, (Single*)dst, var, srcScale);
+                  ScaleDown_32f((Single*)src, (Single*)dst, var, srcScale);
                   break;
 
 
@@ -527,7 +527,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
                case VariableType.COMPLEX64:
 
-                  agl((Single*)src, (Single*)dst, var, srcScale);
+                  ScaleDown_32f((Single*)src, (Single*)dst, var, srcScale);
                   break;
 
 
@@ -545,13 +545,13 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
                case VariableType.RGB48:
 
-                  agj((Byte*)src, (Byte*)dst, var, srcScale);
+                  ScaleDown_8u((Byte*)src, (Byte*)dst, var, srcScale);
                   break;
 
 
                case VariableType.RGBA32:
 
-                  agk((UInt16*)src, (UInt16*)dst, var, srcScale);
+                  ScaleDown_16u((UInt16*)src, (UInt16*)dst, var, srcScale);
                   break;
 
 
@@ -561,13 +561,13 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
                case VariableType.BGR24:
 
-                  agj((Byte*)src, (Byte*)dst, var, srcScale);
+                  ScaleDown_8u((Byte*)src, (Byte*)dst, var, srcScale);
                   break;
 
 
                case VariableType.ARGB32:
 
-                  agk((UInt16*)src, (UInt16*)dst, var, srcScale);
+                  ScaleDown_16u((UInt16*)src, (UInt16*)dst, var, srcScale);
                   break;
 
 
@@ -589,7 +589,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
             case VariableType.BYTE:
 
                // The same pointer is given twice, so the handler reads and writes one buffer.
-               agm((Byte*)src, (Byte*)src, var, scale);
+               InterpolateBilinear_8u((Byte*)src, (Byte*)src, var, scale);
                break;
 
             case VariableType.CHAR:
@@ -597,7 +597,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               agn((UInt16*)src, (UInt16*)src, var, scale);
+               InterpolateBilinear_16u((UInt16*)src, (UInt16*)src, var, scale);
                break;
 
             case VariableType.INT16:
@@ -611,7 +611,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               ago((Single*)src, (Single*)src, var, scale);
+               InterpolateBilinear_32f((Single*)src, (Single*)src, var, scale);
                break;
 
             case VariableType.FLOAT64:
@@ -619,7 +619,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.COMPLEX64:
 
-               ago((Single*)src, (Single*)src, var, scale);
+               InterpolateBilinear_32f((Single*)src, (Single*)src, var, scale);
                break;
 
             case VariableType.COMPLEX128:
@@ -633,12 +633,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               agm((Byte*)src, (Byte*)src, var, scale);
+               InterpolateBilinear_8u((Byte*)src, (Byte*)src, var, scale);
                break;
 
             case VariableType.RGBA32:
 
-               agn((UInt16*)src, (UInt16*)src, var, scale);
+               InterpolateBilinear_16u((UInt16*)src, (UInt16*)src, var, scale);
                break;
 
             case VariableType.RGBA64:
@@ -646,12 +646,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               agm((Byte*)src, (Byte*)src, var, scale);
+               InterpolateBilinear_8u((Byte*)src, (Byte*)src, var, scale);
                break;
 
             case VariableType.ARGB32:
 
-               agn((UInt16*)src, (UInt16*)src, var, scale);
+               InterpolateBilinear_16u((UInt16*)src, (UInt16*)src, var, scale);
                break;
 
             case VariableType.ARGB64:
@@ -672,7 +672,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
             case VariableType.BYTE:
 
                // The same pointer is given twice, so the handler reads and writes one buffer.
-               agp((Byte*)src, (Byte*)src, var, scale);
+               InterpolateBicubic_8u((Byte*)src, (Byte*)src, var, scale);
                break;
 
             case VariableType.CHAR:
@@ -680,7 +680,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               agq((UInt16*)src, (UInt16*)src, var, scale);
+               InterpolateBicubic_16u((UInt16*)src, (UInt16*)src, var, scale);
                break;
 
             case VariableType.INT16:
@@ -694,7 +694,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               agr((Single*)src, (Single*)src, var, scale);
+               InterpolateBicubic_32f((Single*)src, (Single*)src, var, scale);
                break;
 
             case VariableType.FLOAT64:
@@ -702,7 +702,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.COMPLEX64:
 
-               agr((Single*)src, (Single*)src, var, scale);
+               InterpolateBicubic_32f((Single*)src, (Single*)src, var, scale);
                break;
 
             case VariableType.COMPLEX128:
@@ -716,12 +716,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               agp((Byte*)src, (Byte*)src, var, scale);
+               InterpolateBicubic_8u((Byte*)src, (Byte*)src, var, scale);
                break;
 
             case VariableType.RGBA32:
 
-               agq((UInt16*)src, (UInt16*)src, var, scale);
+               InterpolateBicubic_16u((UInt16*)src, (UInt16*)src, var, scale);
                break;
 
             case VariableType.RGBA64:
@@ -729,12 +729,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               agp((Byte*)src, (Byte*)src, var, scale);
+               InterpolateBicubic_8u((Byte*)src, (Byte*)src, var, scale);
                break;
 
             case VariableType.ARGB32:
 
-               agq((UInt16*)src, (UInt16*)src, var, scale);
+               InterpolateBicubic_16u((UInt16*)src, (UInt16*)src, var, scale);
                break;
 
             case VariableType.ARGB64:
@@ -753,7 +753,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
             case VariableType.BYTE:
 
                // The same pointer is given twice, so the handler reads and writes one buffer.
-               ags((Byte*)src, (Byte*)src, var, scale);
+               InterpolateIcbi_8u((Byte*)src, (Byte*)src, var, scale);
                break;
 
             case VariableType.CHAR:
@@ -761,7 +761,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.UINT16:
 
-               agt((UInt16*)src, (UInt16*)src, var, scale);
+               InterpolateIcbi_16u((UInt16*)src, (UInt16*)src, var, scale);
                break;
 
             case VariableType.INT16:
@@ -775,7 +775,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.FLOAT32:
 
-               agu((Single*)src, (Single*)src, var, scale);
+               InterpolateIcbi_32f((Single*)src, (Single*)src, var, scale);
                break;
 
             case VariableType.FLOAT64:
@@ -783,7 +783,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.COMPLEX64:
 
-               agu((Single*)src, (Single*)src, var, scale);
+               InterpolateIcbi_32f((Single*)src, (Single*)src, var, scale);
                break;
 
             case VariableType.COMPLEX128:
@@ -797,12 +797,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.RGB48:
 
-               ags((Byte*)src, (Byte*)src, var, scale);
+               InterpolateIcbi_8u((Byte*)src, (Byte*)src, var, scale);
                break;
 
             case VariableType.RGBA32:
 
-               agt((UInt16*)src, (UInt16*)src, var, scale);
+               InterpolateIcbi_16u((UInt16*)src, (UInt16*)src, var, scale);
                break;
 
             case VariableType.RGBA64:
@@ -810,12 +810,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
 
             case VariableType.BGR24:
 
-               ags((Byte*)src, (Byte*)src, var, scale);
+               InterpolateIcbi_8u((Byte*)src, (Byte*)src, var, scale);
                break;
 
             case VariableType.ARGB32:
 
-               agt((UInt16*)src, (UInt16*)src, var, scale);
+               InterpolateIcbi_16u((UInt16*)src, (UInt16*)src, var, scale);
                break;
 
             case VariableType.ARGB64:

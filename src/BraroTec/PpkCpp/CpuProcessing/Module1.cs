@@ -156,9 +156,9 @@ namespace BraroTec.PpkCpp.CpuProcessing
             delete(k);
         }
 
-        internal static void apu(byte* src, byte* dst, float* tmp, float sigma, ProcessDescriptor var) => Gauss(src, dst, tmp, sigma, var);
-        internal static void apv(ushort* src, ushort* dst, float* tmp, float sigma, ProcessDescriptor var) => Gauss(src, dst, tmp, sigma, var);
-        internal static void apw(float* src, float* dst, float* tmp, float sigma, ProcessDescriptor var) => Gauss(src, dst, tmp, sigma, var);
+        internal static void Gauss_8u(byte* src, byte* dst, float* tmp, float sigma, ProcessDescriptor var) => Gauss(src, dst, tmp, sigma, var);
+        internal static void Gauss_16u(ushort* src, ushort* dst, float* tmp, float sigma, ProcessDescriptor var) => Gauss(src, dst, tmp, sigma, var);
+        internal static void Gauss_32f(float* src, float* dst, float* tmp, float sigma, ProcessDescriptor var) => Gauss(src, dst, tmp, sigma, var);
 
         private static double IntensityOf<T>(T* src, ProcessDescriptor var, long pixel) where T : unmanaged, INumber<T>
             => Intensity(src + pixel * Channels(var.type), var.type);
@@ -342,9 +342,9 @@ namespace BraroTec.PpkCpp.CpuProcessing
         private static void UnsharpMask<T>(T* src, T* dst, float strength, ProcessDescriptor var) where T : unmanaged, INumber<T>
             => PointOp(src, dst, dst, var, true, (a, blur) => a + strength * (a - blur));
 
-        internal static void adr(byte* src, byte* dst, float sigma, float strength, ProcessDescriptor var) => UnsharpMask(src, dst, strength, var);
-        internal static void ads(ushort* src, ushort* dst, float sigma, float strength, ProcessDescriptor var) => UnsharpMask(src, dst, strength, var);
-        internal static void adt(float* src, float* dst, float sigma, float strength, ProcessDescriptor var) => UnsharpMask(src, dst, strength, var);
+        internal static void UnsharpMask_8u(byte* src, byte* dst, float sigma, float strength, ProcessDescriptor var) => UnsharpMask(src, dst, strength, var);
+        internal static void UnsharpMask_16u(ushort* src, ushort* dst, float sigma, float strength, ProcessDescriptor var) => UnsharpMask(src, dst, strength, var);
+        internal static void UnsharpMask_32f(float* src, float* dst, float sigma, float strength, ProcessDescriptor var) => UnsharpMask(src, dst, strength, var);
 
         /// <summary>
         /// Per channel, dst = √(gx² + gy²).
@@ -352,9 +352,9 @@ namespace BraroTec.PpkCpp.CpuProcessing
         private static void Gradient<T>(T* src, T* dst, ProcessDescriptor var) where T : unmanaged, INumber<T>
             => Fill(dst, var, (x, y, c) => Math.Sqrt(GradientSquared((dx, dy) => At(src, var, x + dx, y + dy, c))));
 
-        internal static void apx(byte* src, byte* dst, ProcessDescriptor var) => Gradient(src, dst, var);
-        internal static void apy(ushort* src, ushort* dst, ProcessDescriptor var) => Gradient(src, dst, var);
-        internal static void apz(float* src, float* dst, ProcessDescriptor var) => Gradient(src, dst, var);
+        internal static void Gradient_8u(byte* src, byte* dst, ProcessDescriptor var) => Gradient(src, dst, var);
+        internal static void Gradient_16u(ushort* src, ushort* dst, ProcessDescriptor var) => Gradient(src, dst, var);
+        internal static void Gradient_32f(float* src, float* dst, ProcessDescriptor var) => Gradient(src, dst, var);
 
         /// <summary>
         /// The (w·s) × (h·s) descriptor of the image that var describes, at scale s.
@@ -388,12 +388,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
             });
         }
 
-        internal static void agg(byte* src, byte* dst, ProcessDescriptor var, int dstScale) => ScaleUp(src, dst, var, dstScale);
-        internal static void agh(ushort* src, ushort* dst, ProcessDescriptor var, int dstScale) => ScaleUp(src, dst, var, dstScale);
-        internal static void agi(float* src, float* dst, ProcessDescriptor var, int dstScale) => ScaleUp(src, dst, var, dstScale);
-        internal static void agj(byte* src, byte* dst, ProcessDescriptor var, int srcScale) => ScaleDown(src, dst, var, srcScale);
-        internal static void agk(ushort* src, ushort* dst, ProcessDescriptor var, int srcScale) => ScaleDown(src, dst, var, srcScale);
-        internal static void agl(float* src, float* dst, ProcessDescriptor var, int srcScale) => ScaleDown(src, dst, var, srcScale);
+        internal static void ScaleUp_8u(byte* src, byte* dst, ProcessDescriptor var, int dstScale) => ScaleUp(src, dst, var, dstScale);
+        internal static void ScaleUp_16u(ushort* src, ushort* dst, ProcessDescriptor var, int dstScale) => ScaleUp(src, dst, var, dstScale);
+        internal static void ScaleUp_32f(float* src, float* dst, ProcessDescriptor var, int dstScale) => ScaleUp(src, dst, var, dstScale);
+        internal static void ScaleDown_8u(byte* src, byte* dst, ProcessDescriptor var, int srcScale) => ScaleDown(src, dst, var, srcScale);
+        internal static void ScaleDown_16u(ushort* src, ushort* dst, ProcessDescriptor var, int srcScale) => ScaleDown(src, dst, var, srcScale);
+        internal static void ScaleDown_32f(float* src, float* dst, ProcessDescriptor var, int srcScale) => ScaleDown(src, dst, var, srcScale);
 
         /// <summary>
         /// Fills in place every element of the (w·s) × (h·s) buffer that is not a known sample (at
@@ -510,14 +510,14 @@ namespace BraroTec.PpkCpp.CpuProcessing
             }
         }
 
-        internal static void agm(byte* src, byte* dst, ProcessDescriptor var, int scale) => Bilinear(src, dst, var, scale);
-        internal static void agn(ushort* src, ushort* dst, ProcessDescriptor var, int scale) => Bilinear(src, dst, var, scale);
-        internal static void ago(float* src, float* dst, ProcessDescriptor var, int scale) => Bilinear(src, dst, var, scale);
-        internal static void agp(byte* src, byte* dst, ProcessDescriptor var, int scale) => Bicubic(src, dst, var, scale);
-        internal static void agq(ushort* src, ushort* dst, ProcessDescriptor var, int scale) => Bicubic(src, dst, var, scale);
-        internal static void agr(float* src, float* dst, ProcessDescriptor var, int scale) => Bicubic(src, dst, var, scale);
-        internal static void ags(byte* src, byte* dst, ProcessDescriptor var, int scale) => Icbi(src, dst, var, scale);
-        internal static void agt(ushort* src, ushort* dst, ProcessDescriptor var, int scale) => Icbi(src, dst, var, scale);
-        internal static void agu(float* src, float* dst, ProcessDescriptor var, int scale) => Icbi(src, dst, var, scale);
+        internal static void InterpolateBilinear_8u(byte* src, byte* dst, ProcessDescriptor var, int scale) => Bilinear(src, dst, var, scale);
+        internal static void InterpolateBilinear_16u(ushort* src, ushort* dst, ProcessDescriptor var, int scale) => Bilinear(src, dst, var, scale);
+        internal static void InterpolateBilinear_32f(float* src, float* dst, ProcessDescriptor var, int scale) => Bilinear(src, dst, var, scale);
+        internal static void InterpolateBicubic_8u(byte* src, byte* dst, ProcessDescriptor var, int scale) => Bicubic(src, dst, var, scale);
+        internal static void InterpolateBicubic_16u(ushort* src, ushort* dst, ProcessDescriptor var, int scale) => Bicubic(src, dst, var, scale);
+        internal static void InterpolateBicubic_32f(float* src, float* dst, ProcessDescriptor var, int scale) => Bicubic(src, dst, var, scale);
+        internal static void InterpolateIcbi_8u(byte* src, byte* dst, ProcessDescriptor var, int scale) => Icbi(src, dst, var, scale);
+        internal static void InterpolateIcbi_16u(ushort* src, ushort* dst, ProcessDescriptor var, int scale) => Icbi(src, dst, var, scale);
+        internal static void InterpolateIcbi_32f(float* src, float* dst, ProcessDescriptor var, int scale) => Icbi(src, dst, var, scale);
     }
 }
