@@ -21,17 +21,17 @@ namespace BraroTec.PpkCpp.CpuProcessing
                 case Ppk.CommonImaging.VariableType.PPK_RGB8_PLANAR:
                     // Byte, RGB8 and planar RGB8 all share the byte routine, so the descriptor
                     // must carry enough for it to tell the layouts apart.
-                    return Module1.amy((Byte*)src.ToPointer(), 0L, var);
+                    return Module1.Average_8u((Byte*)src.ToPointer(), 0L, var);
                 case Ppk.CommonImaging.VariableType.PPK_UINT16:
                 case Ppk.CommonImaging.VariableType.PPK_RGB16:
                 case Ppk.CommonImaging.VariableType.PPK_RGB16_PLANAR:
-                    return Module1.amz((UInt16*)src.ToPointer(), 0L, var);
+                    return Module1.Average_16u((UInt16*)src.ToPointer(), 0L, var);
                 case Ppk.CommonImaging.VariableType.PPK_FLOAT:
-                    return Module1.ana((Single*)src.ToPointer(), 0L, var);
+                    return Module1.Average_32f((Single*)src.ToPointer(), 0L, var);
                 case Ppk.CommonImaging.VariableType.PPK_DOUBLE:
                     // DOUBLE data goes through the Single routine, so the buffer is read as 4-byte
                     // floats.
-                    return Module1.ana((Single*)src.ToPointer(), 0L, var);
+                    return Module1.Average_32f((Single*)src.ToPointer(), 0L, var);
                 // 64-bit integer types have no routine here and always return 0.
                 case Ppk.CommonImaging.VariableType.PPK_INT64:
                     return 0;
@@ -52,16 +52,16 @@ namespace BraroTec.PpkCpp.CpuProcessing
                 case Ppk.CommonImaging.VariableType.PPK_BYTE:
                 case Ppk.CommonImaging.VariableType.PPK_RGB8:
                 case Ppk.CommonImaging.VariableType.PPK_RGB8_PLANAR:
-                    return Module1.anb((Byte*)src.ToPointer(), 0L, var);
+                    return Module1.GravityCenter_8u((Byte*)src.ToPointer(), 0L, var);
                 case Ppk.CommonImaging.VariableType.PPK_UINT16:
                 case Ppk.CommonImaging.VariableType.PPK_RGB16:
                 case Ppk.CommonImaging.VariableType.PPK_RGB16_PLANAR:
-                    return Module1.anc((UInt16*)src.ToPointer(), 0L, var);
+                    return Module1.GravityCenter_16u((UInt16*)src.ToPointer(), 0L, var);
                 case Ppk.CommonImaging.VariableType.PPK_FLOAT:
-                    return Module1.ane((Single*)src.ToPointer(), 0L, var);
+                    return Module1.GravityCenter_32f((Single*)src.ToPointer(), 0L, var);
                 case Ppk.CommonImaging.VariableType.PPK_DOUBLE:
                     // As in Average, DOUBLE data is read through a Single pointer.
-                    return Module1.ane((Single*)src.ToPointer(), 0L, var);
+                    return Module1.GravityCenter_32f((Single*)src.ToPointer(), 0L, var);
                 case Ppk.CommonImaging.VariableType.PPK_INT64:
                     return new Ppk.CommonImaging.PointDouble();
                 case Ppk.CommonImaging.VariableType.PPK_UINT64:
@@ -81,16 +81,16 @@ namespace BraroTec.PpkCpp.CpuProcessing
                 case Ppk.CommonImaging.VariableType.PPK_BYTE:
                 case Ppk.CommonImaging.VariableType.PPK_RGB8:
                 case Ppk.CommonImaging.VariableType.PPK_RGB8_PLANAR:
-                    return Module1.anf((Byte*)src.ToPointer(), 0L, var);
+                    return Module1.MaximumCenter_8u((Byte*)src.ToPointer(), 0L, var);
                 case Ppk.CommonImaging.VariableType.PPK_UINT16:
                 case Ppk.CommonImaging.VariableType.PPK_RGB16:
                 case Ppk.CommonImaging.VariableType.PPK_RGB16_PLANAR:
-                    return Module1.ang((UInt16*)src.ToPointer(), 0L, var);
+                    return Module1.MaximumCenter_16u((UInt16*)src.ToPointer(), 0L, var);
                 case Ppk.CommonImaging.VariableType.PPK_FLOAT:
-                    return Module1.anh((Single*)src.ToPointer(), 0L, var);
+                    return Module1.MaximumCenter_32f((Single*)src.ToPointer(), 0L, var);
                 case Ppk.CommonImaging.VariableType.PPK_DOUBLE:
                     // DOUBLE data is again passed as Single, matching the other two methods.
-                    return Module1.anh((Single*)src.ToPointer(), 0L, var);
+                    return Module1.MaximumCenter_32f((Single*)src.ToPointer(), 0L, var);
                 case Ppk.CommonImaging.VariableType.PPK_INT64:
                     return new Ppk.CommonImaging.PointDouble();
                 case Ppk.CommonImaging.VariableType.PPK_UINT64:

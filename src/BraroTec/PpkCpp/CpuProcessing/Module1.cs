@@ -218,15 +218,15 @@ namespace BraroTec.PpkCpp.CpuProcessing
             return count == 0 ? new PointDouble() : new PointDouble { X = sx / count, Y = sy / count };
         }
 
-        internal static double amy(byte* src, long firstPixel, ProcessDescriptor var) => Average(src, firstPixel, var);
-        internal static double amz(ushort* src, long firstPixel, ProcessDescriptor var) => Average(src, firstPixel, var);
-        internal static double ana(float* src, long firstPixel, ProcessDescriptor var) => Average(src, firstPixel, var);
-        internal static PointDouble anb(byte* src, long firstPixel, ProcessDescriptor var) => GravityCenter(src, firstPixel, var);
-        internal static PointDouble anc(ushort* src, long firstPixel, ProcessDescriptor var) => GravityCenter(src, firstPixel, var);
-        internal static PointDouble ane(float* src, long firstPixel, ProcessDescriptor var) => GravityCenter(src, firstPixel, var);
-        internal static PointDouble anf(byte* src, long firstPixel, ProcessDescriptor var) => MaximumCenter(src, firstPixel, var);
-        internal static PointDouble ang(ushort* src, long firstPixel, ProcessDescriptor var) => MaximumCenter(src, firstPixel, var);
-        internal static PointDouble anh(float* src, long firstPixel, ProcessDescriptor var) => MaximumCenter(src, firstPixel, var);
+        internal static double Average_8u(byte* src, long firstPixel, ProcessDescriptor var) => Average(src, firstPixel, var);
+        internal static double Average_16u(ushort* src, long firstPixel, ProcessDescriptor var) => Average(src, firstPixel, var);
+        internal static double Average_32f(float* src, long firstPixel, ProcessDescriptor var) => Average(src, firstPixel, var);
+        internal static PointDouble GravityCenter_8u(byte* src, long firstPixel, ProcessDescriptor var) => GravityCenter(src, firstPixel, var);
+        internal static PointDouble GravityCenter_16u(ushort* src, long firstPixel, ProcessDescriptor var) => GravityCenter(src, firstPixel, var);
+        internal static PointDouble GravityCenter_32f(float* src, long firstPixel, ProcessDescriptor var) => GravityCenter(src, firstPixel, var);
+        internal static PointDouble MaximumCenter_8u(byte* src, long firstPixel, ProcessDescriptor var) => MaximumCenter(src, firstPixel, var);
+        internal static PointDouble MaximumCenter_16u(ushort* src, long firstPixel, ProcessDescriptor var) => MaximumCenter(src, firstPixel, var);
+        internal static PointDouble MaximumCenter_32f(float* src, long firstPixel, ProcessDescriptor var) => MaximumCenter(src, firstPixel, var);
 
         /// <summary>
         /// dst = op(a, b) for every element under the clip rule: integer types saturate, a FLOAT32
