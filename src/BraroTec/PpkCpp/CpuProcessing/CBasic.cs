@@ -119,7 +119,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
             }
             // This buffer is owned by this call and is released at the end. A buffer passed in
             // through tmp stays owned by the caller.
-            pTmp = (float*)apm(total_bytes);
+            pTmp = (float*)new_array(total_bytes);
 
          }
          else

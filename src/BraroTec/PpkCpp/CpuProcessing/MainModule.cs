@@ -12,7 +12,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
     /// </summary>
     internal static unsafe class MainModule
     {
-        internal static void* new_array(ulong bytes) => apm(bytes);
+        internal static void* new_array(ulong bytes) => Module1.new_array(bytes);
 
         internal static void delete(void* ptr) => Module1.delete(ptr);
 

@@ -14,7 +14,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
         /// <summary>
         /// Returns unmanaged memory of the given size; delete gives it back.
         /// </summary>
-        internal static void* apm(ulong bytes) => NativeMemory.Alloc((nuint)bytes);
+        internal static void* new_array(ulong bytes) => NativeMemory.Alloc((nuint)bytes);
 
         internal static void delete(void* ptr) => NativeMemory.Free(ptr);
 
@@ -116,7 +116,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
                 return;
             }
             int r = (int)Math.Ceiling(3 * sigma);
-            double* k = (double*)apm((ulong)(2 * r + 1) * sizeof(double));
+            double* k = (double*)new_array((ulong)(2 * r + 1) * sizeof(double));
             double total = 0;
             for (int i = -r; i <= r; i++)
             {
