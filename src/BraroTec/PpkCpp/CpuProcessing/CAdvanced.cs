@@ -20,29 +20,29 @@ namespace BraroTec.PpkCpp.CpuProcessing
             switch ((eVarType)var.type)
             {
                 case eVarType.PPK_TYPE_UINT_8:
-                    Module1.UnsharpMask_8u((byte*)((ulong)src), (byte*)((ulong)dst), sigma, strength, var);
+                    Module1.UnsharpMask_8u((byte*)src, (byte*)dst, sigma, strength, var);
                     break;
                 case eVarType.PPK_TYPE_UINT_16:
-                    Module1.UnsharpMask_16u((UInt16*)((ulong)src), (UInt16*)((ulong)dst), sigma, strength, var);
+                    Module1.UnsharpMask_16u((UInt16*)src, (UInt16*)dst, sigma, strength, var);
                     break;
                 case eVarType.PPK_TYPE_FLOAT_RAW:
-                    Module1.UnsharpMask_32f((float*)((ulong)src), (float*)((ulong)dst), sigma, strength, var);
+                    Module1.UnsharpMask_32f((float*)src, (float*)dst, sigma, strength, var);
                     break;
                 // Raw and TDIFF float layouts share one routine.
                 case eVarType.PPK_TYPE_FLOAT_TDIFF:
-                    Module1.UnsharpMask_32f((float*)((ulong)src), (float*)((ulong)dst), sigma, strength, var);
+                    Module1.UnsharpMask_32f((float*)src, (float*)dst, sigma, strength, var);
                     break;
                 case eVarType.PPK_TYPE_UINT_8_WP:
-                    Module1.UnsharpMask_8u((byte*)((ulong)src), (byte*)((ulong)dst), sigma, strength, var);
+                    Module1.UnsharpMask_8u((byte*)src, (byte*)dst, sigma, strength, var);
                     break;
                 case eVarType.PPK_TYPE_UINT_16_WP:
-                    Module1.UnsharpMask_16u((UInt16*)((ulong)src), (UInt16*)((ulong)dst), sigma, strength, var);
+                    Module1.UnsharpMask_16u((UInt16*)src, (UInt16*)dst, sigma, strength, var);
                     break;
                 case eVarType.PPK_TYPE_UINT_8_SP:
-                    Module1.UnsharpMask_8u((byte*)((ulong)src), (byte*)((ulong)dst), sigma, strength, var);
+                    Module1.UnsharpMask_8u((byte*)src, (byte*)dst, sigma, strength, var);
                     break;
                 case eVarType.PPK_TYPE_UINT_16_SP:
-                    Module1.UnsharpMask_16u((UInt16*)((ulong)src), (UInt16*)((ulong)dst), sigma, strength, var);
+                    Module1.UnsharpMask_16u((UInt16*)src, (UInt16*)dst, sigma, strength, var);
                     break;
             }
         }
