@@ -636,11 +636,10 @@ namespace BraroTec.PpkCpp.CpuProcessing
                 dataPtr = tmp;
             }
             // The Gauss step takes IntPtr arguments, so the chosen raw pointer is wrapped again
-            // here.
-            System.IntPtr dataPrt = new System.IntPtr(dataPtr);
+            // in the call below.
             // dst is used as the working buffer for the smoothed image. The gradient-variance pass
             // below reads it, and the final combined filter then overwrites it with the result.
-            CBasic.Gauss(dataPrt, dst, System.IntPtr.Zero, PreGaussSigma, 0, var);
+            CBasic.Gauss(new System.IntPtr(dataPtr), dst, System.IntPtr.Zero, PreGaussSigma, 0, var);
             // Must run after the Gauss step because it reads the smoothed image now in dst. Its
             // output in gradientsVariance is what the combined filter uses to classify pixels
             // against ThresholdFlat and ThresholdEdge.
