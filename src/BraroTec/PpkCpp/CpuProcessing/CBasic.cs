@@ -104,14 +104,14 @@ namespace BraroTec.PpkCpp.CpuProcessing
             // The element count is width times height, and the temporary buffer holds one Single
             // (4 bytes) per element. For a 1024 x 768 image that is 786432 elements, or 3145728
             // bytes.
-            ulong size_in_bytes = (ulong)(var.height * var.width);
+            ulong element_count = (ulong)(var.height * var.width);
             ulong total_bytes;
             // If the byte count would overflow, it is clamped to ulong.MaxValue instead of
             // wrapping to a small value. A wrapped value would give an undersized buffer that the
             // handlers would then overrun.
-            if (size_in_bytes <= ulong.MaxValue / 4)
+            if (element_count <= ulong.MaxValue / sizeof(Single))
             {
-               total_bytes = size_in_bytes * 4;
+               total_bytes = element_count * sizeof(Single);
             }
             else
             {
