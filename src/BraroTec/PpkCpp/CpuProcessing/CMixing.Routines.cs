@@ -34,7 +34,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
         /// <summary>
         /// The full range of the element type: 0..255, 0..65535, or −2e22..2e22 for float.
         /// </summary>
-        private static (double Min, double Max) Range<T>() => typeof(T) == typeof(byte) ? (0, 255) : typeof(T) == typeof(ushort) ? (0, 65535) : (-2e22, 2e22);
+        private static (double Min, double Max) Range<T>() => typeof(T) == typeof(byte) ? (0, byte.MaxValue) : typeof(T) == typeof(ushort) ? (0, ushort.MaxValue) : (-2e22, 2e22);
 
         /// <summary>
         /// Element (x, y) of src goes to (xOffset + x, yOffset + y) of the widthDst × heightDst dst;

@@ -22,12 +22,12 @@ namespace BraroTec.PpkCpp.CpuProcessing
                 case VariableType.pixelType_8Bit:
                 // The source row length, widthDst and xOfset are scaled by the channel count, so
                 // all three count elements; heightDst and yOffset pass through unchanged.
-                mixPaste_UInt8((byte*) src.ToPointer(), (byte*) dst.ToPointer(), width, height, 0f, 255f, widthDst, heightDst, xOfset, yOffset);
+                mixPaste_UInt8((byte*) src.ToPointer(), (byte*) dst.ToPointer(), width, height, 0f, byte.MaxValue, widthDst, heightDst, xOfset, yOffset);
                 break;
                 
                 case VariableType.pixelType_16U:
                 // 16-bit unsigned data is clamped to the full ushort range, 0 to 65535.
-                mixPaste_UInt16((ushort*) src.ToPointer(), (ushort*) dst.ToPointer(), width, height, 0f, 65535f, widthDst, heightDst, xOfset, yOffset);
+                mixPaste_UInt16((ushort*) src.ToPointer(), (ushort*) dst.ToPointer(), width, height, 0f, ushort.MaxValue, widthDst, heightDst, xOfset, yOffset);
                 break;
                 
                 case VariableType.pixelType_Float:
@@ -46,19 +46,19 @@ namespace BraroTec.PpkCpp.CpuProcessing
                 // Colour formats reuse the single-channel routine by counting each channel as its
                 // own element: width * 3 for RGB and width * 4 for RGBA. For example, a 100-pixel
                 // RGB8 row becomes 300 bytes.
-                mixPaste_UInt8((byte*) src.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0f, 255f, widthDst * 3, heightDst, xOfset * 3, yOffset);
+                mixPaste_UInt8((byte*) src.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0f, byte.MaxValue, widthDst * 3, heightDst, xOfset * 3, yOffset);
                 break;
                 
                 case VariableType.pixelType_Rgb16U:
-                mixPaste_UInt16((ushort*) src.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0f, 65535f, widthDst * 3, heightDst, xOfset * 3, yOffset);
+                mixPaste_UInt16((ushort*) src.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0f, ushort.MaxValue, widthDst * 3, heightDst, xOfset * 3, yOffset);
                 break;
                 
                 case VariableType.pixelType_Rgba8:
-                mixPaste_UInt8((byte*) src.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0f, 255f, widthDst * 4, heightDst, xOfset * 4, yOffset);
+                mixPaste_UInt8((byte*) src.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0f, byte.MaxValue, widthDst * 4, heightDst, xOfset * 4, yOffset);
                 break;
                 
                 case VariableType.pixelType_Rgba16U:
-                mixPaste_UInt16((ushort*) src.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0f, 65535f, widthDst * 4, heightDst, xOfset * 4, yOffset);
+                mixPaste_UInt16((ushort*) src.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0f, ushort.MaxValue, widthDst * 4, heightDst, xOfset * 4, yOffset);
                 break;
             }
         }
@@ -73,11 +73,11 @@ namespace BraroTec.PpkCpp.CpuProcessing
             switch(bytePitch)
             {
                 case VariableType.pixelType_8Bit:
-                mixSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width, height, 0f, 255f);
+                mixSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width, height, 0f, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_16U:
-                mixSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width, height, 0f, 65535f);
+                mixSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width, height, 0f, ushort.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Float:
@@ -89,19 +89,19 @@ namespace BraroTec.PpkCpp.CpuProcessing
                 break;
                 
                 case VariableType.pixelType_Rgb8:
-                mixSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0f, 255f);
+                mixSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0f, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgb16U:
-                mixSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0f, 65535f);
+                mixSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0f, ushort.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgba8:
-                mixSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0f, 255f);
+                mixSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0f, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgba16U:
-                mixSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0f, 65535f);
+                mixSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0f, ushort.MaxValue);
                 break;
             }
         }
@@ -116,11 +116,11 @@ namespace BraroTec.PpkCpp.CpuProcessing
             switch(var)
             {
                 case VariableType.pixelType_8Bit:
-                mixWeightedSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width, height, 0f, 255f, alpha, beta);
+                mixWeightedSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width, height, 0f, byte.MaxValue, alpha, beta);
                 break;
                 
                 case VariableType.pixelType_16U:
-                mixWeightedSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width, height, 0f, 65535f, alpha, beta);
+                mixWeightedSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width, height, 0f, ushort.MaxValue, alpha, beta);
                 break;
                 
                 case VariableType.pixelType_Float:
@@ -132,19 +132,19 @@ namespace BraroTec.PpkCpp.CpuProcessing
                 break;
                 
                 case VariableType.pixelType_Rgb8:
-                mixWeightedSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0f, 255f, alpha, beta);
+                mixWeightedSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0f, byte.MaxValue, alpha, beta);
                 break;
                 
                 case VariableType.pixelType_Rgb16U:
-                mixWeightedSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0f, 65535f, alpha, beta);
+                mixWeightedSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0f, ushort.MaxValue, alpha, beta);
                 break;
                 
                 case VariableType.pixelType_Rgba8:
-                mixWeightedSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0f, 255f, alpha, beta);
+                mixWeightedSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0f, byte.MaxValue, alpha, beta);
                 break;
                 
                 case VariableType.pixelType_Rgba16U:
-                mixWeightedSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0f, 65535f, alpha, beta);
+                mixWeightedSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0f, ushort.MaxValue, alpha, beta);
                 break;
             }
         }
@@ -158,11 +158,11 @@ namespace BraroTec.PpkCpp.CpuProcessing
             switch(bytePitch)
             {
                 case VariableType.pixelType_8Bit:
-                mixWeightedSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) src3.ToPointer(), (byte*) dst.ToPointer(), weight1, weight2, weight3, width, height, 0f, 255f);
+                mixWeightedSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) src3.ToPointer(), (byte*) dst.ToPointer(), weight1, weight2, weight3, width, height, 0f, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_16U:
-                mixWeightedSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) src3.ToPointer(), (ushort*) dst.ToPointer(), weight1, weight2, weight3, width, height, 0f, 65535f);
+                mixWeightedSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) src3.ToPointer(), (ushort*) dst.ToPointer(), weight1, weight2, weight3, width, height, 0f, ushort.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Float:
@@ -174,19 +174,19 @@ namespace BraroTec.PpkCpp.CpuProcessing
                 break;
                 
                 case VariableType.pixelType_Rgb8:
-                mixWeightedSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) src3.ToPointer(), (byte*) dst.ToPointer(), weight1, weight2, weight3, width * 3, height, 0f, 255f);
+                mixWeightedSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) src3.ToPointer(), (byte*) dst.ToPointer(), weight1, weight2, weight3, width * 3, height, 0f, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgb16U:
-                mixWeightedSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) src3.ToPointer(), (ushort*) dst.ToPointer(), weight1, weight2, weight3, width * 3, height, 0f, 65535f);
+                mixWeightedSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) src3.ToPointer(), (ushort*) dst.ToPointer(), weight1, weight2, weight3, width * 3, height, 0f, ushort.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgba8:
-                mixWeightedSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) src3.ToPointer(), (byte*) dst.ToPointer(), weight1, weight2, weight3, width * 4, height, 0f, 255f);
+                mixWeightedSum_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) src3.ToPointer(), (byte*) dst.ToPointer(), weight1, weight2, weight3, width * 4, height, 0f, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgba16U:
-                mixWeightedSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) src3.ToPointer(), (ushort*) dst.ToPointer(), weight1, weight2, weight3, width * 4, height, 0f, 65535f);
+                mixWeightedSum_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) src3.ToPointer(), (ushort*) dst.ToPointer(), weight1, weight2, weight3, width * 4, height, 0f, ushort.MaxValue);
                 break;
             }
         }
@@ -201,11 +201,11 @@ namespace BraroTec.PpkCpp.CpuProcessing
             switch(bytePitch)
             {
                 case VariableType.pixelType_8Bit:
-                mix2Rgb_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) src3.ToPointer(), (byte*) dst.ToPointer(), width, height, 0f, 255f);
+                mix2Rgb_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) src3.ToPointer(), (byte*) dst.ToPointer(), width, height, 0f, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_16U:
-                mix2Rgb_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) src3.ToPointer(), (ushort*) dst.ToPointer(), width, height, 0f, 65535f);
+                mix2Rgb_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) src3.ToPointer(), (ushort*) dst.ToPointer(), width, height, 0f, ushort.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Float:
@@ -217,19 +217,19 @@ namespace BraroTec.PpkCpp.CpuProcessing
                 break;
                 
                 case VariableType.pixelType_Rgb8:
-                mix2Rgb_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) src3.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0f, 255f);
+                mix2Rgb_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) src3.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0f, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgb16U:
-                mix2Rgb_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) src3.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0f, 65535f);
+                mix2Rgb_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) src3.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0f, ushort.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgba8:
-                mix2Rgb_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) src3.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0f, 255f);
+                mix2Rgb_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) src3.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0f, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgba16U:
-                mix2Rgb_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) src3.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0f, 65535f);
+                mix2Rgb_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) src3.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0f, ushort.MaxValue);
                 break;
             }
         }
@@ -243,13 +243,11 @@ namespace BraroTec.PpkCpp.CpuProcessing
             switch(var)
             {
                 case VariableType.pixelType_8Bit:
-                // Subtract, multiply and divide pass their range as integer literals. The sum and
-                // weighted overloads pass float literals such as 0f and 255f.
-                mixMinus_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width, height, 0, 255);
+                mixMinus_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width, height, 0, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_16U:
-                mixMinus_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width, height, 0, 65535);
+                mixMinus_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width, height, 0, ushort.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Float:
@@ -261,19 +259,19 @@ namespace BraroTec.PpkCpp.CpuProcessing
                 break;
                 
                 case VariableType.pixelType_Rgb8:
-                mixMinus_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0, 255);
+                mixMinus_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgb16U:
-                mixMinus_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0, 65535);
+                mixMinus_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0, ushort.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgba8:
-                mixMinus_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0, 255);
+                mixMinus_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgba16U:
-                mixMinus_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0, 65535);
+                mixMinus_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0, ushort.MaxValue);
                 break;
             }
         }
@@ -287,11 +285,11 @@ namespace BraroTec.PpkCpp.CpuProcessing
             switch(var)
             {
                 case VariableType.pixelType_8Bit:
-                mixMultiply_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width, height, 0, 255);
+                mixMultiply_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width, height, 0, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_16U:
-                mixMultiply_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width, height, 0, 65535);
+                mixMultiply_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width, height, 0, ushort.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Float:
@@ -303,19 +301,19 @@ namespace BraroTec.PpkCpp.CpuProcessing
                 break;
                 
                 case VariableType.pixelType_Rgb8:
-                mixMultiply_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0, 255);
+                mixMultiply_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgb16U:
-                mixMultiply_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0, 65535);
+                mixMultiply_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0, ushort.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgba8:
-                mixMultiply_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0, 255);
+                mixMultiply_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgba16U:
-                mixMultiply_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0, 65535);
+                mixMultiply_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0, ushort.MaxValue);
                 break;
             }
         }
@@ -329,11 +327,11 @@ namespace BraroTec.PpkCpp.CpuProcessing
             switch(var)
             {
                 case VariableType.pixelType_8Bit:
-                mixDivide_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width, height, 0, 255);
+                mixDivide_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width, height, 0, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_16U:
-                mixDivide_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width, height, 0, 65535);
+                mixDivide_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width, height, 0, ushort.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Float:
@@ -345,19 +343,19 @@ namespace BraroTec.PpkCpp.CpuProcessing
                 break;
                 
                 case VariableType.pixelType_Rgb8:
-                mixDivide_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0, 255);
+                mixDivide_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgb16U:
-                mixDivide_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0, 65535);
+                mixDivide_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0, ushort.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgba8:
-                mixDivide_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0, 255);
+                mixDivide_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0, byte.MaxValue);
                 break;
                 
                 case VariableType.pixelType_Rgba16U:
-                mixDivide_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0, 65535);
+                mixDivide_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0, ushort.MaxValue);
                 break;
             }
         }
@@ -459,11 +457,11 @@ namespace BraroTec.PpkCpp.CpuProcessing
             switch(var)
             {
                 case VariableType.pixelType_8Bit:
-                mixWeightedDivide_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width, height, 0f, 255f, alpha, beta);
+                mixWeightedDivide_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width, height, 0f, byte.MaxValue, alpha, beta);
                 break;
                 
                 case VariableType.pixelType_16U:
-                mixWeightedDivide_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width, height, 0f, 65535f, alpha, beta);
+                mixWeightedDivide_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width, height, 0f, ushort.MaxValue, alpha, beta);
                 break;
                 
                 case VariableType.pixelType_Float:
@@ -475,19 +473,19 @@ namespace BraroTec.PpkCpp.CpuProcessing
                 break;
                 
                 case VariableType.pixelType_Rgb8:
-                mixWeightedDivide_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0f, 255f, alpha, beta);
+                mixWeightedDivide_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 3, height, 0f, byte.MaxValue, alpha, beta);
                 break;
                 
                 case VariableType.pixelType_Rgb16U:
-                mixWeightedDivide_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0f, 65535f, alpha, beta);
+                mixWeightedDivide_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 3, height, 0f, ushort.MaxValue, alpha, beta);
                 break;
                 
                 case VariableType.pixelType_Rgba8:
-                mixWeightedDivide_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0f, 255f, alpha, beta);
+                mixWeightedDivide_UInt8((byte*) src1.ToPointer(), (byte*) src2.ToPointer(), (byte*) dst.ToPointer(), width * 4, height, 0f, byte.MaxValue, alpha, beta);
                 break;
                 
                 case VariableType.pixelType_Rgba16U:
-                mixWeightedDivide_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0f, 65535f, alpha, beta);
+                mixWeightedDivide_UInt16((ushort*) src1.ToPointer(), (ushort*) src2.ToPointer(), (ushort*) dst.ToPointer(), width * 4, height, 0f, ushort.MaxValue, alpha, beta);
                 break;
             }
         }

@@ -247,7 +247,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
         /// </summary>
         private static void Invert<T>(T* src, T* dst, ProcessDescriptor var) where T : unmanaged, INumber<T>
         {
-            double full = typeof(T) == typeof(byte) ? 255 : 65535;
+            double full = typeof(T) == typeof(byte) ? byte.MaxValue : ushort.MaxValue;
             if (typeof(T) == typeof(float))
             {
                 double min = double.MaxValue, max = double.MinValue;
