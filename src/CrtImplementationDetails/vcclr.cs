@@ -8,7 +8,7 @@ using System.Security.Permissions;
 using System.Security.Policy;
 using System.Threading;
 
-namespace d
+namespace CrtImplementationDetails
 {
     /// <summary>
     /// The protected constructor taking SerializationInfo is needed for the Serializable attribute
