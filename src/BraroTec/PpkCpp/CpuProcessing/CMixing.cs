@@ -3,7 +3,6 @@
 
 using System;
 using BraroTec.Ppk.CommonImaging;
-using BraroTec.PpkCpp.CpuProcessing;
 
 namespace BraroTec.PpkCpp.CpuProcessing
 {
