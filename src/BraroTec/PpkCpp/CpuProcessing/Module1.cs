@@ -396,31 +396,23 @@ namespace BraroTec.PpkCpp.CpuProcessing
         internal static void ScaleDown_32f(float* src, float* dst, ProcessDescriptor var, int srcScale) => ScaleDown(src, dst, var, srcScale);
 
         /// <summary>
-        /// Fills in place every element of the (w·s) × (h·s) buffer that is not a known sample (at
-        /// multiples of s). value gets known(i, j), the sample i columns and j rows from the
-        /// element's cell corner (the nearest known one past the last row or column), and the
-        /// element's position fx, fy in [0, 1) inside the cell.
+        /// Fills the (w·s) × (h·s) buffer in place: a known sample (at multiples of s) keeps its
+        /// value, every other element takes value. value gets known(i, j), the sample i columns
+        /// and j rows from the element's cell corner (the nearest known one past the last row or
+        /// column), and the element's position fx, fy in [0, 1) inside the cell.
         /// </summary>
         private static void FillBetweenSamples<T>(T* src, T* dst, ProcessDescriptor var, int scale, Func<Func<int, int, double>, double, double, double> value) where T : unmanaged, INumber<T>
         {
             ProcessDescriptor big = Scaled(var, scale);
-            int ch = Channels(var.type);
-            for (int y = 0; y < big.height; y++)
+            Fill(dst, big, (x, y, c) =>
             {
-                for (int x = 0; x < big.width; x++)
+                if (x % scale == 0 && y % scale == 0)
                 {
-                    if (x % scale == 0 && y % scale == 0)
-                    {
-                        continue;
-                    }
-                    for (int c = 0; c < ch; c++)
-                    {
-                        int i0 = x / scale, j0 = y / scale;
-                        double known(int i, int j) => At(src, big, Math.Clamp(i0 + i, 0, var.width - 1) * scale, Math.Clamp(j0 + j, 0, var.height - 1) * scale, c);
-                        dst[((long)y * big.width + x) * ch + c] = Store<T>(value(known, (double)(x % scale) / scale, (double)(y % scale) / scale));
-                    }
+                    return At(src, big, x, y, c);
                 }
-            }
+                double known(int i, int j) => At(src, big, Math.Clamp(x / scale + i, 0, var.width - 1) * scale, Math.Clamp(y / scale + j, 0, var.height - 1) * scale, c);
+                return value(known, (double)(x % scale) / scale, (double)(y % scale) / scale);
+            });
         }
 
         private static void Bilinear<T>(T* src, T* dst, ProcessDescriptor var, int scale) where T : unmanaged, INumber<T>
