@@ -13,8 +13,6 @@ namespace BraroTec.PpkCpp.CpuProcessing
     {
         private static T Clamped<T>(double v, double min, double max) where T : unmanaged, INumber<T> => Store<T>(Math.Clamp(v, min, max));
 
-        private static double Read<T>(T* src, long i) where T : unmanaged, INumber<T> => src == null ? 0 : double.CreateTruncating(src[i]);
-
         /// <summary>
         /// dst[i] = op(src1[i], src2[i], src3[i]), clamped, for count elements; src3 may be null.
         /// </summary>

@@ -39,6 +39,11 @@ namespace BraroTec.PpkCpp.CpuProcessing
             => typeof(T) == typeof(float) ? T.CreateTruncating(v) : T.CreateSaturating(Math.Round(v, MidpointRounding.AwayFromZero));
 
         /// <summary>
+        /// Element i of src, or 0 where src is null.
+        /// </summary>
+        internal static double Read<T>(T* src, long i) where T : unmanaged, INumber<T> => src == null ? 0 : double.CreateTruncating(src[i]);
+
+        /// <summary>
         /// One number per pixel: the value of a single channel, the mean of 3 or 4 channels, or
         /// the magnitude of a COMPLEX64 pixel.
         /// </summary>
@@ -237,7 +242,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
             bool clip = !noClip && var.type == VariableType.FLOAT32;
             for (long i = 0, n = Elements(var); i < n; i++)
             {
-                double v = op(double.CreateTruncating(src1[i]), src2 == null ? 0 : double.CreateTruncating(src2[i]));
+                double v = op(Read(src1, i), Read(src2, i));
                 dst[i] = Store<T>(clip ? Math.Max(v, 0) : v);
             }
         }
