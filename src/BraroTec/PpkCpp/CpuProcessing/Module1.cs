@@ -333,7 +333,7 @@ namespace BraroTec.PpkCpp.CpuProcessing
         internal static void Multiply_Complex(Complex* src, Complex* src1, Complex* dst, ProcessDescriptor var)
         {
             float* a = (float*)src, b = (float*)src1, d = (float*)dst;
-            for (long i = 0; i < 2L * var.width * var.height; i += 2)
+            for (long i = 0, n = Elements(var); i < n; i += 2)
             {
                 double re = (double)a[i] * b[i] - (double)a[i + 1] * b[i + 1], im = (double)a[i] * b[i + 1] + (double)a[i + 1] * b[i];
                 d[i] = (float)re;
